@@ -4,7 +4,7 @@ using System.Collections;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
-using Jaldelio.NCryptoki;
+using Cryptware.NCryptoki;
 using System.Windows.Forms;
 
 internal sealed class CryptokiAdapter : INCryptokiMngd

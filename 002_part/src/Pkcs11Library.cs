@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
-using Jaldelio.NCryptoki;
+using Cryptware.NCryptoki;
 
 /// <summary>
 /// Wraps one loaded token module. Every call resolves a function pointer from the table filled in
