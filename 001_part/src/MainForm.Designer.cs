@@ -338,6 +338,8 @@ partial class MainForm
         this.refreshButton.Name = StringTable.Get(2070873537);
         this.refreshButton.UseVisualStyleBackColor = true;
         this.refreshButton.Click += new System.EventHandler(this.refresh_Click);
+        this.refreshButton.MouseEnter += new System.EventHandler(this.refreshButton_MouseEnter);
+        this.refreshButton.MouseLeave += new System.EventHandler(this.refreshButton_MouseLeave);
         // 
         // pinPicture
         // 
@@ -433,6 +435,7 @@ partial class MainForm
         resources.ApplyResources(this, StringTable.Get(2070878872));
         this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
         this.BackColor = System.Drawing.SystemColors.Control;
+        this.ContextMenuStrip = this.ObjectContextMenu;
         this.Controls.Add(this.statusBar);
         this.Controls.Add(this.saveObjectButton);
         this.Controls.Add(this.refreshButton);
