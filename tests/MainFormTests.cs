@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Cryptware.NCryptoki;
@@ -367,6 +368,14 @@ namespace Tests
         {
             window = Window.Open();
             Thread monitor = window.Get<Thread>("testThread");
+            Button refresh = window.Get<Button>("refreshButton");
+            Assert.AreEqual(FlatStyle.Flat, refresh.FlatStyle);
+            MethodInfo raise = typeof(Control).GetMethod("OnMouseEnter", BindingFlags.Instance | BindingFlags.NonPublic);
+            raise.Invoke(refresh, new object[] { EventArgs.Empty });
+            Assert.AreEqual(1, refresh.FlatAppearance.BorderSize, "the button shows its border under the mouse");
+            typeof(Control).GetMethod("OnMouseLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(refresh, new object[] { EventArgs.Empty });
+            Assert.AreEqual(0, refresh.FlatAppearance.BorderSize);
+
             Dialogs.Expect(Window.LicenceNotice);
             window.Click("refreshButton");
             Dialogs.AssertAnswered();

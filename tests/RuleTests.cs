@@ -124,6 +124,16 @@ namespace Tests
         }
 
         [Test]
+        public void UserAndSecurityOfficerCountAsLoggedIn()
+        {
+            Assert.IsTrue(session.IsLoggedIn);
+            Assert.AreEqual(0, session.Logout());
+            Assert.IsFalse(session.IsLoggedIn);
+            Assert.AreEqual(0, session.Login(0, TestEnvironment.SoPin));
+            Assert.IsTrue(session.IsLoggedIn);
+        }
+
+        [Test]
         public void ALoadedModuleShowsTheLicenceNoticeAndGoesOn()
         {
             cryptoki.Finalize(IntPtr.Zero);
