@@ -27,7 +27,7 @@ build/Tests.dll: all $(wildcard tests/*.cs)
 	    -r:System.Windows.Forms -r:System.Drawing -r:$(NUNIT)/nunit.framework.dll tests/*.cs
 
 test: build/Tests.dll
-	xvfb-run -a nunit-console -nologo -noshadow build/Tests.dll
+	xvfb-run -a nunit-console -nologo -noshadow -noresult build/Tests.dll
 
 $(TOKEN_DIR)/softhsm2.conf:
 	mkdir -p $(TOKEN_DIR)/tokens
