@@ -115,16 +115,6 @@ static int tmpl_make(Tmpl *m, const Attr32 *a, U32 n)
 
 static void tmpl_free(Tmpl *m) { free(m->t); free(m->v); }
 
-/* Mutex callbacks of the caller return a 32-bit CK_RV. */
-typedef U32 (*NewMutex32)(void **);
-typedef U32 (*MutexOp32)(void *);
-static NewMutex32 app_create;
-static MutexOp32 app_destroy, app_lock, app_unlock;
-static CK_RV m_create(void **m) { return app_create(m); }
-static CK_RV m_destroy(void *m) { return app_destroy(m); }
-static CK_RV m_lock(void *m) { return app_lock(m); }
-static CK_RV m_unlock(void *m) { return app_unlock(m); }
-
 static int load_softhsm(void)
 {
     void *h = dlopen(SOFTHSM_PATH, RTLD_NOW | RTLD_LOCAL);
@@ -137,15 +127,7 @@ static U32 W_Initialize(InitArgs32 *a)
     CK_C_INITIALIZE_ARGS n = {0};
     if (!hsm && !load_softhsm())
         return CKR_GENERAL_ERROR;
-    if (a) {
-        app_create = (NewMutex32)a->CreateMutex;
-        app_destroy = (MutexOp32)a->DestroyMutex;
-        app_lock = (MutexOp32)a->LockMutex;
-        app_unlock = (MutexOp32)a->UnlockMutex;
-        n.CreateMutex = app_create ? m_create : NULL;
-        n.DestroyMutex = app_destroy ? m_destroy : NULL;
-        n.LockMutex = app_lock ? m_lock : NULL;
-        n.UnlockMutex = app_unlock ? m_unlock : NULL;
+    if (a) {                        /* the program hands over no mutex callbacks */
         n.flags = a->flags;
         n.pReserved = a->pReserved;
     }
@@ -317,12 +299,6 @@ static U32 W_CloseSession(U32 s)
 {
     NEED_HSM;
     return (U32)hsm->C_CloseSession(s);
-}
-
-static U32 W_CloseAllSessions(U32 slot)
-{
-    NEED_HSM;
-    return (U32)hsm->C_CloseAllSessions(slot);
 }
 
 static U32 W_GetSessionInfo(U32 s, SessionInfo32 *p)
@@ -499,7 +475,6 @@ static struct { unsigned char major, minor; void *f[I_COUNT]; } table = {
         [I_SetPIN] = (void *)W_SetPIN,
         [I_OpenSession] = (void *)W_OpenSession,
         [I_CloseSession] = (void *)W_CloseSession,
-        [I_CloseAllSessions] = (void *)W_CloseAllSessions,
         [I_GetSessionInfo] = (void *)W_GetSessionInfo,
         [I_Login] = (void *)W_Login,
         [I_Logout] = (void *)W_Logout,

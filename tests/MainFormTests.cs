@@ -69,14 +69,16 @@ namespace Tests
             Session.Objects.Create(template);
         }
 
-        private void ImportCertificate(string label)
+        private void PutCertificate(string label)
         {
-            window.Click("listCertificatesButton");
-            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.CertificateFile),
-                Dialogs.Fill("valueTextBox", "01", "nameTextBox", label, "enableCheckBox", "false", "verboseCheckBox", "true"),
-                Dialogs.Press("OK"));
-            window.Click("saveObjectButton");
-            Dialogs.AssertAnswered();
+            CryptokiCollection template = new CryptokiCollection();
+            template.Add(new ObjectAttribute(0x0, 1));
+            template.Add(new ObjectAttribute(0x1, true));
+            template.Add(new ObjectAttribute(0x3, label));
+            template.Add(new ObjectAttribute(0x80, 0));
+            template.Add(new ObjectAttribute(0x101, new byte[] { 0x30, 0 }));
+            template.Add(new ObjectAttribute(0x11, File.ReadAllBytes(TestEnvironment.CertificateFile)));
+            Session.Objects.Create(template);
         }
 
         [Test]
@@ -135,8 +137,7 @@ namespace Tests
         public void CertificatesAreListed()
         {
             window = Window.Open();
-            ImportCertificate("cert");
-            window.Click("slotInfoButton");
+            PutCertificate("cert");
             window.Click("listCertificatesButton");
             CollectionAssert.AreEqual(new[] { "cert" }, window.Column(0));
             CollectionAssert.AreEqual(new[] { "CKO_CERTIFICATE" }, window.Column(1));
@@ -187,7 +188,12 @@ namespace Tests
         public void CertificateImportStoresTheFile()
         {
             window = Window.Open();
-            ImportCertificate("imported");
+            window.Click("listCertificatesButton");
+            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.CertificateFile),
+                Dialogs.Fill("valueTextBox", "01", "nameTextBox", "imported", "enableCheckBox", "false", "verboseCheckBox", "true"),
+                Dialogs.Press("OK"));
+            window.Click("saveObjectButton");
+            Dialogs.AssertAnswered();
             Assert.AreEqual(InfoCaption, Dialogs.Seen[2]);
             CollectionAssert.AreEqual(new[] { "imported" }, window.Column(0));
             CollectionAssert.AreEqual(File.ReadAllBytes(TestEnvironment.CertificateFile), ((Certificate)window.Table.Items[0].Tag).CertificateValue);
@@ -261,7 +267,8 @@ namespace Tests
             Dialogs.AssertAnswered();
             CollectionAssert.AreEqual(new byte[] { 1, 2, 3 }, File.ReadAllBytes(exported));
 
-            ImportCertificate("cert");
+            PutCertificate("cert");
+            window.Click("listCertificatesButton");
             window.Select(0);
             exported = TempFile("cert.out");
             Dialogs.Expect(Dialogs.ChooseFile(exported), Dialogs.Press("OK"));
@@ -318,7 +325,8 @@ namespace Tests
         public void ViewCertificateReachesTheDialog()
         {
             window = Window.Open();
-            ImportCertificate("cert");
+            PutCertificate("cert");
+            window.Click("listCertificatesButton");
             window.Select(0);
             window.Click("viewToolStripMenu");
             StringAssert.Contains("asked to show a certificate", File.ReadAllText(TestEnvironment.ReportFile));
