@@ -413,8 +413,11 @@ namespace Tests
         {
             window = Window.Open();
             Assert.IsNotNull(Session);
+            Thread monitor = window.Get<Thread>("testThread");
             File.WriteAllText(TestEnvironment.RemovedFile, "");
-            Window.WaitFor(() => window.Status == TokenRemovedStatus && window.Get<System.Collections.Generic.List<Session>>("sessionList")[0] == null);
+            // The slots are read again, and a new monitoring thread waits.
+            Window.WaitFor(() => window.Status == TokenRemovedStatus && window.Get<Thread>("testThread") != monitor);
+            Assert.IsNull(window.Get<System.Collections.Generic.List<Session>>("sessionList")[0]);
             Assert.IsFalse(window.Get<Button>("loginButton").Enabled);
             Assert.IsNull(Session);
 
