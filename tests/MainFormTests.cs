@@ -69,18 +69,6 @@ namespace Tests
             Session.Objects.Create(template);
         }
 
-        private void PutCertificate(string label)
-        {
-            CryptokiCollection template = new CryptokiCollection();
-            template.Add(new ObjectAttribute(0x0, 1));
-            template.Add(new ObjectAttribute(0x1, true));
-            template.Add(new ObjectAttribute(0x3, label));
-            template.Add(new ObjectAttribute(0x80, 0));
-            template.Add(new ObjectAttribute(0x101, new byte[] { 0x30, 0 }));
-            template.Add(new ObjectAttribute(0x11, File.ReadAllBytes(TestEnvironment.CertificateFile)));
-            Session.Objects.Create(template);
-        }
-
         [Test]
         public void FirstStartAsksForTheLibraryAndKeepsIt()
         {
@@ -137,7 +125,7 @@ namespace Tests
         public void CertificatesAreListed()
         {
             window = Window.Open();
-            PutCertificate("cert");
+            TestEnvironment.PutCertificate(Session, "cert");
             window.Click("listCertificatesButton");
             CollectionAssert.AreEqual(new[] { "cert" }, window.Column(0));
             CollectionAssert.AreEqual(new[] { "CKO_CERTIFICATE" }, window.Column(1));
@@ -267,7 +255,7 @@ namespace Tests
             Dialogs.AssertAnswered();
             CollectionAssert.AreEqual(new byte[] { 1, 2, 3 }, File.ReadAllBytes(exported));
 
-            PutCertificate("cert");
+            TestEnvironment.PutCertificate(Session, "cert");
             window.Click("listCertificatesButton");
             window.Select(0);
             exported = TempFile("cert.out");
@@ -325,7 +313,7 @@ namespace Tests
         public void ViewCertificateReachesTheDialog()
         {
             window = Window.Open();
-            PutCertificate("cert");
+            TestEnvironment.PutCertificate(Session, "cert");
             window.Click("listCertificatesButton");
             window.Select(0);
             window.Click("viewToolStripMenu");

@@ -17,7 +17,7 @@ namespace Tests
     public class LibraryTests
     {
         private const int CKA_CLASS = 0x0, CKA_TOKEN = 0x1, CKA_LABEL = 0x3, CKA_VALUE = 0x11;
-        private const int CKA_CERTIFICATE_TYPE = 0x80, CKA_KEY_TYPE = 0x100, CKA_SENSITIVE = 0x103;
+        private const int CKA_KEY_TYPE = 0x100, CKA_SENSITIVE = 0x103;
 
         private Cryptoki cryptoki;
         private Session session;
@@ -62,8 +62,7 @@ namespace Tests
         public void FoundObjectsTakeTheKindOfTheirClass()
         {
             session.Objects.Create(Template(new ObjectAttribute(CKA_CLASS, 0), new ObjectAttribute(CKA_LABEL, "Schlüssel")));
-            session.Objects.Create(Template(new ObjectAttribute(CKA_CLASS, 1), new ObjectAttribute(CKA_CERTIFICATE_TYPE, 0),
-                new ObjectAttribute(CKA_VALUE, File.ReadAllBytes(TestEnvironment.CertificateFile)), new ObjectAttribute(0x101, new byte[] { 0x30, 0 })));
+            TestEnvironment.PutCertificate(session, "certificate");
             session.Objects.Create(Template(new ObjectAttribute(CKA_CLASS, 4), new ObjectAttribute(CKA_KEY_TYPE, 0x10),
                 new ObjectAttribute(CKA_VALUE, new byte[16])));
 
@@ -221,8 +220,7 @@ namespace Tests
                 Assert.IsTrue(open("slotInfoButton", none)[5]);
                 Assert.IsTrue(open("listMechanismsButton", any)[5]);
 
-                window.Form.GetCurrentSession().Objects.Create(new CryptokiCollection { new ObjectAttribute(0x0, 1), new ObjectAttribute(0x80, 0),
-                    new ObjectAttribute(0x11, File.ReadAllBytes(TestEnvironment.CertificateFile)), new ObjectAttribute(0x101, new byte[] { 0x30, 0 }) });
+                TestEnvironment.PutCertificate(window.Form.GetCurrentSession(), "certificate");
                 CollectionAssert.AreEqual(new[] { true, true, true, true, true, false }, open("listCertificatesButton", any));
             }
         }

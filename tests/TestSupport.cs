@@ -6,6 +6,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Cryptware.NCryptoki;
 using Cryptware.Util;
 using NUnit.Framework;
 
@@ -89,6 +90,21 @@ namespace Tests
         internal static void ImportKeyPair(string label)
         {
             Run("softhsm2-util", "--import " + Path.Combine(Folder, "key.pem") + " --token Test --label " + label + " --id 01 --pin " + UserPin);
+        }
+
+        /// <summary>
+        /// Puts the test certificate on the token.
+        /// </summary>
+        internal static void PutCertificate(Session session, string label)
+        {
+            CryptokiCollection template = new CryptokiCollection();
+            template.Add(new ObjectAttribute(0x0, 1));
+            template.Add(new ObjectAttribute(0x1, true));
+            template.Add(new ObjectAttribute(0x3, label));
+            template.Add(new ObjectAttribute(0x80, 0));
+            template.Add(new ObjectAttribute(0x101, new byte[] { 0x30, 0 }));
+            template.Add(new ObjectAttribute(0x11, File.ReadAllBytes(CertificateFile)));
+            session.Objects.Create(template);
         }
 
         internal static void WriteSettings(string modulePath)

@@ -24,16 +24,6 @@ namespace Cryptware.NCryptoki
 
         public CryptokiObjects Objects { get; private set; }
 
-        private SessionInfo Info
-        {
-            get
-            {
-                SessionInfo info = new SessionInfo();
-                CryptokiException.Check(adapter.C_GetSessionInfo(handle, info));
-                return info;
-            }
-        }
-
         /// <summary>
         /// Whether a user or the security officer is logged in.
         /// </summary>
@@ -41,7 +31,9 @@ namespace Cryptware.NCryptoki
         {
             get
             {
-                int state = Info.State;
+                SessionInfo info = new SessionInfo();
+                CryptokiException.Check(adapter.C_GetSessionInfo(handle, info));
+                int state = info.State;
                 return state == CKS_RO_USER_FUNCTIONS || state == CKS_RW_USER_FUNCTIONS || state == CKS_RW_SO_FUNCTIONS;
             }
         }
