@@ -7,8 +7,9 @@
  * (/usr/lib/softhsm/libsofthsm2.so, configured by SOFTHSM2_CONF), converting
  * widths both ways.  Entries no job reaches stay NULL.
  *
- * Token removal: while the file named by TOKEN_REMOVED_FILE exists, the slots
- * report no token and C_WaitForSlotEvent reports the change.
+ * Token removal: while the file named by TOKEN_REMOVED_FILE exists, the token's
+ * slot reports no token and C_WaitForSlotEvent reports the change; the other
+ * slots answer from SoftHSM.
  */
 #define _POSIX_C_SOURCE 200809L
 #include <dlfcn.h>
@@ -52,6 +53,7 @@ typedef struct {
 
 static CK_FUNCTION_LIST_PTR hsm;    /* SoftHSM's table, loaded once */
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static pthread_cond_t finalised = PTHREAD_COND_INITIALIZER;   /* signalled by C_Finalize */
 static int initialised;             /* guarded by lock */
 static unsigned generation;         /* bumped by C_Initialize and C_Finalize */
 static int last_present;            /* token presence last reported */
@@ -59,10 +61,10 @@ static U32 token_slot;              /* first slot SoftHSM lists with a token */
 
 #define NEED_HSM if (!hsm) return CKR_CRYPTOKI_NOT_INITIALIZED
 
-static int token_absent(void)
+static int token_absent(U32 slot)
 {
     const char *f = getenv("TOKEN_REMOVED_FILE");
-    return f && access(f, F_OK) == 0;
+    return slot == token_slot && f && access(f, F_OK) == 0;
 }
 
 static void ver(Ver32 *d, CK_VERSION s) { d->major = s.major; d->minor = s.minor; }
@@ -141,7 +143,7 @@ static U32 W_Initialize(InitArgs32 *a)
     token_slot = 0;
     if (hsm->C_GetSlotList(CK_TRUE, slots, &count) == CKR_OK && count > 0)
         token_slot = (U32)slots[0];
-    last_present = !token_absent();
+    last_present = !token_absent(token_slot);
     initialised = 1;
     generation++;
     pthread_mutex_unlock(&lock);
@@ -156,6 +158,7 @@ static U32 W_Finalize(void *reserved)
         pthread_mutex_lock(&lock);
         initialised = 0;
         generation++;
+        pthread_cond_broadcast(&finalised);
         pthread_mutex_unlock(&lock);
     }
     return (U32)rv;
@@ -202,7 +205,7 @@ static U32 W_GetSlotInfo(U32 slot, SlotInfo32 *p)
         memcpy(p->slotDescription, n.slotDescription, 64);
         memcpy(p->manufacturerID, n.manufacturerID, 32);
         p->flags = (U32)n.flags;
-        if (token_absent())
+        if (token_absent(slot))
             p->flags &= ~(U32)CKF_TOKEN_PRESENT;
         ver(&p->hardwareVersion, n.hardwareVersion);
         ver(&p->firmwareVersion, n.firmwareVersion);
@@ -214,7 +217,7 @@ static U32 W_GetTokenInfo(U32 slot, TokenInfo32 *p)
 {
     CK_TOKEN_INFO n;
     NEED_HSM;
-    if (token_absent())
+    if (token_absent(slot))
         return CKR_TOKEN_NOT_PRESENT;
     CK_RV rv = hsm->C_GetTokenInfo(slot, p ? &n : NULL);
     if (rv == CKR_OK) {
@@ -287,7 +290,7 @@ static U32 W_OpenSession(U32 slot, U32 flags, void *app, void *notify, U32 *ph)
     CK_SESSION_HANDLE h = 0;
     (void)notify;                   /* the caller's callback is not handed on */
     NEED_HSM;
-    if (token_absent())
+    if (token_absent(slot))
         return CKR_TOKEN_NOT_PRESENT;
     CK_RV rv = hsm->C_OpenSession(slot, flags, app, NULL, ph ? &h : NULL);
     if (rv == CKR_OK)
@@ -405,35 +408,38 @@ static U32 W_FindObjectsFinal(U32 s)
     return (U32)hsm->C_FindObjectsFinal(s);
 }
 
-/* Waits on the removal file only; SoftHSM is not called while waiting. */
+/* Waits on the removal file only; SoftHSM is not called while waiting.
+ * C_Finalize wakes the wait at once; the file is polled every 100 ms. */
 static U32 W_WaitForSlotEvent(U32 flags, U32 *pSlot, void *reserved)
 {
     (void)reserved;
     pthread_mutex_lock(&lock);
     unsigned gen = generation;
-    int ok = initialised;
-    pthread_mutex_unlock(&lock);
-    if (!ok)
-        return CKR_CRYPTOKI_NOT_INITIALIZED;
-    for (;;) {
-        pthread_mutex_lock(&lock);
-        if (!initialised || generation != gen) {
-            pthread_mutex_unlock(&lock);
-            return CKR_CRYPTOKI_NOT_INITIALIZED;
-        }
-        int present = !token_absent();
+    U32 rv = CKR_NO_EVENT;
+    while (initialised && generation == gen) {
+        int present = !token_absent(token_slot);
         if (present != last_present) {
             last_present = present;
             if (pSlot)
                 *pSlot = token_slot;
-            pthread_mutex_unlock(&lock);
-            return CKR_OK;
+            rv = CKR_OK;
+            break;
         }
-        pthread_mutex_unlock(&lock);
         if (flags & CKF_DONT_BLOCK)
-            return CKR_NO_EVENT;
-        nanosleep(&(struct timespec){ 0, 100000000 }, NULL);   /* 100 ms */
+            break;
+        struct timespec t;
+        clock_gettime(CLOCK_REALTIME, &t);
+        t.tv_nsec += 100000000;
+        if (t.tv_nsec >= 1000000000) {
+            t.tv_sec++;
+            t.tv_nsec -= 1000000000;
+        }
+        pthread_cond_timedwait(&finalised, &lock, &t);
     }
+    if (!initialised || generation != gen)
+        rv = CKR_CRYPTOKI_NOT_INITIALIZED;
+    pthread_mutex_unlock(&lock);
+    return rv;
 }
 
 /* The table, entries in PKCS#11 v2.x order. */

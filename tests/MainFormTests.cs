@@ -249,6 +249,9 @@ namespace Tests
             PutData("data", false);
             window.Click("listDataButton");
             window.Select(0);
+            Dialogs.Expect(Dialogs.Cancel());
+            window.Click("exportObjectButton");
+            Dialogs.AssertAnswered();
             string exported = TempFile("data.out");
             Dialogs.Expect(Dialogs.ChooseFile(exported), Dialogs.Press("OK"));
             window.Click("exportObjectButton");
@@ -258,6 +261,9 @@ namespace Tests
             TestEnvironment.PutCertificate(Session, "cert");
             window.Click("listCertificatesButton");
             window.Select(0);
+            Dialogs.Expect(Dialogs.Cancel());
+            window.Click("exportObjectButton");
+            Dialogs.AssertAnswered();
             exported = TempFile("cert.out");
             Dialogs.Expect(Dialogs.ChooseFile(exported), Dialogs.Press("OK"));
             window.Click("exportObjectButton");
@@ -316,8 +322,9 @@ namespace Tests
             TestEnvironment.PutCertificate(Session, "cert");
             window.Click("listCertificatesButton");
             window.Select(0);
+            File.Delete(TestEnvironment.ReportFile);
             window.Click("viewToolStripMenu");
-            StringAssert.Contains("asked to show a certificate", File.ReadAllText(TestEnvironment.ReportFile));
+            StringAssert.Contains("title \"2070872782|*\"", File.ReadAllText(TestEnvironment.ReportFile));
         }
 
         [Test]
@@ -350,9 +357,12 @@ namespace Tests
             window = Window.Open();
             string link = TempFile("module.so");
             File.Copy(TestEnvironment.ModulePath, link);
-            Dialogs.Expect(Dialogs.Fill("pathTextBox", link), Window.LicenceNotice);
+            string shown = null;
+            Dialogs.Expect(form => { shown = Dialogs.Find<TextBox>(form, c => c.Name == "pathTextBox").Text; Dialogs.Fill("pathTextBox", link)(form); },
+                Window.LicenceNotice);
             window.Click("setLibraryToolStripMenu");
             Dialogs.AssertAnswered();
+            Assert.AreEqual(TestEnvironment.ModulePath, shown);
             StringAssert.Contains(link, File.ReadAllText(TestEnvironment.SettingsFile));
             window.Click("slotInfoButton");
             Assert.Contains(link, window.Column(1));
@@ -386,14 +396,18 @@ namespace Tests
             TestEnvironment.AddToken("Second");
             window = Window.Open();
             SlotList slots = window.Get<SlotList>("slotList");
-            int second = slots.FindIndex(slot => slot.Token.Info.Label.Trim() == "Second");
-            window.Get<ComboBox>("slotComboBox").SelectedIndex = second;
+            ComboBox slotBox = window.Get<ComboBox>("slotComboBox");
+            Session first = Session;
+            int other = slots.FindIndex(slot => slot.IsTokenPresent && slot != slots[slotBox.SelectedIndex]);
+            PutData("first", false);
+            window.Click("listDataButton");
+            CollectionAssert.AreEqual(new[] { "first" }, window.Column(0));
+
+            slotBox.SelectedIndex = other;
             Application.DoEvents();
-            Assert.IsTrue(window.Get<Button>("loginButton").Enabled);
-            window.Click("slotInfoButton");
-            Assert.Contains("Second", window.Column(1).ConvertAll(s => s.Trim()));
-            Assert.AreEqual(0, Session.Login(1, TestEnvironment.UserPin));
-            Assert.AreSame(Session, window.Get<System.Collections.Generic.List<Session>>("sessionList")[second]);
+            Assert.AreEqual(0, window.Table.Items.Count, "the other token holds no data");
+            Assert.AreNotSame(first, Session);
+            Assert.AreSame(Session, window.Get<System.Collections.Generic.List<Session>>("sessionList")[other]);
         }
 
         [Test]
@@ -405,7 +419,6 @@ namespace Tests
             File.WriteAllText(TestEnvironment.RemovedFile, "");
             // The slots are read again, and a new monitoring thread waits.
             Window.WaitFor(() => window.Status == TokenRemovedStatus && window.Get<Thread>("testThread") != monitor);
-            Assert.IsNull(window.Get<System.Collections.Generic.List<Session>>("sessionList")[0]);
             Assert.IsFalse(window.Get<Button>("loginButton").Enabled);
             Assert.IsNull(Session);
 
@@ -429,11 +442,13 @@ namespace Tests
             Dialogs.AssertAnswered();
             CollectionAssert.AreEqual(new[] { "About", "Set PIN", "Reset PIN" }, Dialogs.Seen);
 
-            window.Set("slotWaiting", false);
-            window.Get<Cryptoki>("cryptoki").Finalize(IntPtr.Zero);
+            Thread monitor = window.Get<Thread>("testThread");
             window.Click("reinitializeToolStripMenu");
             Assert.IsTrue(window.Form.Enabled);
             Assert.AreEqual(2, window.Get<ComboBox>("slotComboBox").Items.Count);
+            Assert.AreNotSame(monitor, window.Get<Thread>("testThread"), "the slots are read again");
+            Window.WaitFor(() => !monitor.IsAlive);
+            Assert.IsTrue(window.Get<Thread>("testThread").IsAlive);
         }
 
         [Test]

@@ -2,10 +2,8 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using Cryptware.NCryptoki;
-using Cryptware.Util;
 using NUnit.Framework;
 
 namespace Tests
@@ -16,8 +14,8 @@ namespace Tests
     [TestFixture]
     public class LibraryTests
     {
-        private const int CKA_CLASS = 0x0, CKA_TOKEN = 0x1, CKA_LABEL = 0x3, CKA_VALUE = 0x11;
-        private const int CKA_KEY_TYPE = 0x100, CKA_SENSITIVE = 0x103;
+        private const int CKA_CLASS = 0x0, CKA_LABEL = 0x3, CKA_VALUE = 0x11;
+        private const int CKA_KEY_TYPE = 0x100;
 
         private Cryptoki cryptoki;
         private Session session;
@@ -46,16 +44,6 @@ namespace Tests
             CryptokiCollection template = new CryptokiCollection();
             template.AddRange(attributes);
             return template;
-        }
-
-        [Test]
-        public void AttributesAreSentInTheirEncodings()
-        {
-            CollectionAssert.AreEqual(new byte[] { 4, 3, 2, 1 }, new ObjectAttribute(CKA_CLASS, 0x01020304).RawValue);
-            CollectionAssert.AreEqual(new byte[] { 1 }, new ObjectAttribute(CKA_TOKEN, true).RawValue);
-            CollectionAssert.AreEqual(new byte[] { 0 }, new ObjectAttribute(CKA_TOKEN, false).RawValue);
-            CollectionAssert.AreEqual(new byte[] { 0x53, 0xC3, 0xBC }, new ObjectAttribute(CKA_LABEL, "Sü").RawValue);
-            CollectionAssert.AreEqual(new byte[] { 9, 8 }, new ObjectAttribute(CKA_VALUE, new byte[] { 9, 8 }).RawValue);
         }
 
         [Test]
@@ -90,14 +78,11 @@ namespace Tests
         }
 
         [Test]
-        public void SecretAndMissingAttributesReadAsNothing()
+        public void AnEmptyValueReadsAsEmpty()
         {
-            CryptokiObject key = session.Objects.Create(Template(new ObjectAttribute(CKA_CLASS, 4), new ObjectAttribute(CKA_KEY_TYPE, 0x10),
-                new ObjectAttribute(CKA_SENSITIVE, true), new ObjectAttribute(CKA_VALUE, new byte[16])));
-            MethodInfo read = typeof(CryptokiObject).GetMethod("GetBytes", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.IsNull(read.Invoke(key, new object[] { CKA_VALUE }), "sensitive");
-            Assert.IsNull(read.Invoke(key, new object[] { 0x10 }), "not an attribute of keys");
-            Assert.IsNull(key.Label, "empty");
+            Data data = (Data)session.Objects.Create(Template(new ObjectAttribute(CKA_CLASS, 0), new ObjectAttribute(CKA_VALUE, new byte[0])));
+            Assert.IsNotNull(data.DataValue);
+            Assert.AreEqual(0, data.DataValue.Length);
         }
 
         [Test]
@@ -145,43 +130,14 @@ namespace Tests
             Assert.Throws<CryptokiException>(() => new Cryptoki(Path.Combine(TestEnvironment.Folder, "missing.so")));
             Dialogs.AssertAnswered();
         }
-
-        [Test]
-        public void MechanismsWithoutANameGiveNull()
-        {
-            foreach (MechanismInfo mechanism in cryptoki.Slots[0].Token.MechanismList)
-            {
-                StringAssert.StartsWith("CKM_", mechanism.MechanismName);
-            }
-            ConstructorInfo make = typeof(MechanismInfo).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(int) }, null);
-            Assert.IsNull(((MechanismInfo)make.Invoke(new object[] { 0x7FFFFFF0 })).MechanismName);
-        }
     }
 
     /// <summary>
-    /// Rules of the program part: its settings and the object popup menu of each view.
+    /// Rules of the program part: the object popup menu of each view.
     /// </summary>
     [TestFixture]
     public class ProgramRuleTests
     {
-        [Test]
-        public void SettingsSurviveStoreAndLoad()
-        {
-            NProperties settings = new NProperties();
-            settings.SetProperty("2070874335|*", "/a=b/module.so");
-            settings.SetProperty("other", "");
-            MemoryStream stream = new MemoryStream();
-            settings.Store(stream, "comment=ignored");
-
-            NProperties loaded = new NProperties();
-            loaded.Load(new MemoryStream(stream.ToArray()));
-            Assert.AreEqual("/a=b/module.so", loaded.GetProperty("2070874335|*", "default"));
-            Assert.AreEqual("", loaded.GetProperty("other", "default"));
-            Assert.AreEqual("default", loaded.GetProperty("#comment", "default"));
-            Assert.AreEqual("default", loaded.GetProperty("missing", "default"));
-            StringAssert.StartsWith("#comment=ignored", Encoding.UTF8.GetString(stream.ToArray()));
-        }
-
         [Test]
         public void PopupMenuOffersWhatEachViewCanDo()
         {

@@ -37,9 +37,13 @@ namespace Tests
             get { return Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), SettingsFileName); }
         }
 
+        /// <summary>The settings file that `make run` keeps beside the program, set aside while the tests run.</summary>
+        private static byte[] keptSettings;
+
         [SetUp]
         public void Create()
         {
+            keptSettings = File.Exists(SettingsFile) ? File.ReadAllBytes(SettingsFile) : null;
             string build = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
             Folder = Path.Combine(Path.GetTempPath(), "token-tests-" + Process.GetCurrentProcess().Id);
             Directory.CreateDirectory(Folder);
@@ -65,6 +69,10 @@ namespace Tests
         {
             Directory.Delete(Folder, true);
             File.Delete(SettingsFile);
+            if (keptSettings != null)
+            {
+                File.WriteAllBytes(SettingsFile, keptSettings);
+            }
         }
 
         /// <summary>
@@ -304,11 +312,6 @@ namespace Tests
         internal T Get<T>(string field)
         {
             return (T)typeof(MainForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
-        }
-
-        internal void Set(string field, object value)
-        {
-            typeof(MainForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Form, value);
         }
 
         internal void Click(string control)

@@ -967,14 +967,12 @@ public sealed partial class MainForm : Form
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
                     byte[] value = ((Data)obj).DataValue;
-                    // The save dialog may be cancelled, yet the info box still reports success.
-                    // Only the write inside the OK branch touches the file.
                     Stream fs = dialog.OpenFile();
                     fs.Write(value, 0, value.Length);
                     fs.Close();
+                    DisplayInfo(StringTable.Get(2070875623));
                 }
                 dialog.Dispose();
-                DisplayInfo(StringTable.Get(2070875623));
             }
             else if (obj is Certificate)
             {
@@ -989,9 +987,9 @@ public sealed partial class MainForm : Form
                     Stream fs = dialog.OpenFile();
                     fs.Write(value, 0, value.Length);
                     fs.Close();
+                    DisplayInfo(StringTable.Get(2070872588));
                 }
                 dialog.Dispose();
-                DisplayInfo(StringTable.Get(2070872588));
             }
 
             lblStatus.Text = StringTable.Get(2070875500);
@@ -1696,12 +1694,18 @@ public sealed partial class MainForm : Form
 
     private void reinitializeButton_Click(object sender, EventArgs e)
     {
-        // The form stays disabled until InitializeCryptoki succeeds and enables it. If Initialize
-        // fails, the form remains disabled.
+        // The form stays disabled until InitializeCryptoki succeeds and enables it. As in
+        // refresh_Click, the monitoring thread is told to stop and the library is finalised first,
+        // so that Initialize does not find it still initialised.
         this.Enabled = false;
         pinText.Enabled = false;
         loginButton.Enabled = false;
         viewTable.Items.Clear();
+        slotWaiting = false;
+        if (cryptoki != null)
+        {
+            cryptoki.Finalize(IntPtr.Zero);
+        }
         InitializeCryptoki();
         this.Show();
         this.WindowState = FormWindowState.Normal;

@@ -77,7 +77,8 @@ namespace Cryptware.NCryptoki
             {
                 CryptokiException.Check(ret);
             }
-            return attribute.AttributeValue as byte[];
+            // The adapter sets no value for a read of length 0: that value is empty.
+            return ret == 0 && attribute.AttributeValue == null ? new byte[0] : attribute.AttributeValue as byte[];
         }
 
         protected string GetString(int type)
