@@ -26,8 +26,10 @@ build/Tests.dll: all $(wildcard tests/*.cs)
 	mcs -target:library -out:$@ -r:build/TokenManager.exe -r:build/TokenLibrary.dll \
 	    -r:System.Windows.Forms -r:System.Drawing -r:$(NUNIT)/nunit.framework.dll tests/*.cs
 
+# The tests get a home folder of their own, emptied first, so that no dialog state from an earlier run is read.
 test: build/Tests.dll
-	xvfb-run -a nunit-console -nologo -noshadow -noresult build/Tests.dll
+	rm -rf build/home && mkdir -p build/home
+	HOME=$(CURDIR)/build/home xvfb-run -a nunit-console -nologo -noshadow -noresult build/Tests.dll
 
 $(TOKEN_DIR)/softhsm2.conf:
 	mkdir -p $(TOKEN_DIR)/tokens
