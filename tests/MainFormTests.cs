@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using Cryptware.NCryptoki;
@@ -57,7 +58,7 @@ namespace Tests
         /// <summary>
         /// Puts a data object on the token through the window's own session.
         /// </summary>
-        private void PutData(string label, bool isPrivate)
+        private void PutData(string label, bool isPrivate, params ObjectAttribute[] more)
         {
             CryptokiCollection template = new CryptokiCollection();
             template.Add(new ObjectAttribute(0x0, 0));
@@ -66,6 +67,7 @@ namespace Tests
             template.Add(new ObjectAttribute(0x3, label));
             template.Add(new ObjectAttribute(0x10, "app"));
             template.Add(new ObjectAttribute(0x11, new byte[] { 1, 2, 3 }));
+            template.AddRange(more);
             Session.Objects.Create(template);
         }
 
@@ -185,6 +187,10 @@ namespace Tests
             Assert.AreEqual(InfoCaption, Dialogs.Seen[2]);
             CollectionAssert.AreEqual(new[] { "imported" }, window.Column(0));
             CollectionAssert.AreEqual(File.ReadAllBytes(TestEnvironment.CertificateFile), ((Certificate)window.Table.Items[0].Tag).CertificateValue);
+            CryptokiCollection issuerAndSerial = new CryptokiCollection();
+            issuerAndSerial.Add(new ObjectAttribute(0x81, new X509Certificate2(TestEnvironment.CertificateFile).IssuerName.RawData));
+            issuerAndSerial.Add(new ObjectAttribute(0x82, new byte[] { 2, 2, 1, 2 }));
+            Assert.AreEqual(1, Session.Objects.Find(issuerAndSerial, 2).Count, "issuer and serial number are stored DER-encoded");
         }
 
         [Test]
@@ -288,6 +294,15 @@ namespace Tests
             Dialogs.AssertAnswered();
             Assert.AreEqual(DeleteQuestionCaption, Dialogs.Seen[1]);
             Assert.AreEqual(0, window.Table.Items.Count);
+
+            PutData("kept", false, new ObjectAttribute(0x172, false));
+            window.Click("listDataButton");
+            window.Select(0);
+            Dialogs.Expect(Dialogs.Press("Yes"));
+            window.Click("deleteObjectButton");
+            Dialogs.AssertAnswered();
+            Assert.AreEqual("CKR_ACTION_PROHIBITED", window.Status, "a refused delete reports no success");
+            Assert.AreEqual(1, window.Table.Items.Count);
         }
 
         [Test]
@@ -449,6 +464,19 @@ namespace Tests
             Assert.AreNotSame(monitor, window.Get<Thread>("testThread"), "the slots are read again");
             Window.WaitFor(() => !monitor.IsAlive);
             Assert.IsTrue(window.Get<Thread>("testThread").IsAlive);
+
+            string config = Environment.GetEnvironmentVariable("SOFTHSM2_CONF");
+            File.Move(config, config + ".away");
+            try
+            {
+                window.Click("reinitializeToolStripMenu");
+            }
+            finally
+            {
+                File.Move(config + ".away", config);
+            }
+            Assert.AreEqual("CKR_GENERAL_ERROR", window.Status);
+            Assert.IsTrue(window.Form.Enabled, "a library that fails to start leaves the window usable");
         }
 
         [Test]

@@ -59,7 +59,7 @@ namespace Tests
             Environment.SetEnvironmentVariable("CRYPTUI_REPORT", ReportFile);
 
             string key = Path.Combine(Folder, "key.pem"), pem = Path.Combine(Folder, "cert.pem");
-            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 30 -subj /CN=Test -keyout " + key + " -out " + pem);
+            Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 30 -set_serial 258 -subj /CN=Test -keyout " + key + " -out " + pem);
             Run("openssl", "x509 -in " + pem + " -outform DER -out " + CertificateFile);
             Run("openssl", "pkcs12 -export -legacy -in " + pem + " -inkey " + key + " -out " + PfxFile + " -passout pass:" + PfxPassword);
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -279,6 +280,9 @@ public sealed partial class MainForm : Form
     /// </summary>
     private void InitializeCryptoki()
     {
+        // This re-enables the form that reinitializeButton_Click disabled before calling in here,
+        // whether or not the library starts.
+        this.Enabled = true;
         if (cryptoki == null)
         {
             return;
@@ -297,8 +301,6 @@ public sealed partial class MainForm : Form
         // Get the slot list.
         slotComboBox.Items.Clear();
         slotComboBox.Text = string.Empty;
-        // This re-enables the form that reinitializeButton_Click disabled before calling in here.
-        this.Enabled = true;
         slotList = cryptoki.Slots;
         if (slotList.Count > 0)
         {
@@ -404,8 +406,9 @@ public sealed partial class MainForm : Form
             {
                 // When slotWaiting is false, the exception came from a deliberate shutdown
                 // (refresh, close or exit finalised the library). In that case no
-                // re-initialisation is done.
-                if (slotWaiting)
+                // re-initialisation is done. Nor is it when a refresh has already started a new
+                // monitoring thread, which then owns slotWaiting.
+                if (slotWaiting && testThread == Thread.CurrentThread)
                 {
                     ControlsEnabledSetter m4 = new ControlsEnabledSetter(SetTokenSelectStatus);
                     this.Invoke(m4, new object[] { false });
@@ -415,15 +418,15 @@ public sealed partial class MainForm : Form
                 }
             }
             catch (Exception) { }
-            // This is cleared in every case so that nothing treats this thread as still monitoring
-            // after it ends.
-            slotWaiting = false;
+            // This is cleared so that nothing treats this thread as still monitoring after it ends,
+            // unless a newer monitoring thread has taken the flag over.
+            if (testThread == Thread.CurrentThread) slotWaiting = false;
         }
         catch (Exception)
         {
             try
             {
-                if (slotWaiting)
+                if (slotWaiting && testThread == Thread.CurrentThread)
                 {
                     ControlsEnabledSetter m4 = new ControlsEnabledSetter(SetTokenSelectStatus);
                     this.Invoke(m4, new object[] { false });
@@ -433,7 +436,7 @@ public sealed partial class MainForm : Form
                 }
             }
             catch (Exception) { }
-            slotWaiting = false;
+            if (testThread == Thread.CurrentThread) slotWaiting = false;
         }
     }
 
@@ -1033,12 +1036,13 @@ public sealed partial class MainForm : Form
                     lblStatus.Image = ImageResources.ErrorImage();
                     return;
                 }
-                // A failed Destroy only updates the status bar. The list is still refreshed, and
-                // the success message below is still shown.
+                // A failed Destroy only updates the status bar; the list and the success message
+                // below are left alone.
                 int retError = s.Objects.Destroy(obj);
                 if (retError != CKR_OK)
                 {
                     ExceptionManager(retError);
+                    return;
                 }
 
                 // The list to refresh is chosen from the type of the deleted object. Anything that
@@ -1237,7 +1241,7 @@ public sealed partial class MainForm : Form
                     {
                         // A session that is already logged in disables the PIN entry.
                         // SetTokenSelectStatus below then enables both controls again for any
-                        // present token.
+                        // present token, and the lines after it restore the logout state.
                         loginButton.Enabled = !session.IsLoggedIn;
                         pinText.Enabled = !session.IsLoggedIn;
                     }
@@ -1248,6 +1252,11 @@ public sealed partial class MainForm : Form
 
                     }
                     SetTokenSelectStatus(true);
+                    if (session != null && session.IsLoggedIn)
+                    {
+                        loginButton.Text = StringTable.Get(2070875574);
+                        pinText.Enabled = false;
+                    }
                 }
                 else
                 {
@@ -1563,8 +1572,12 @@ public sealed partial class MainForm : Form
         template.Add(new ObjectAttribute(CKA_CLASS, CKO_CERTIFICATE));
         template.Add(new ObjectAttribute(CKA_CERTIFICATE_TYPE, CKC_X_509));
         template.Add(new ObjectAttribute(CKA_SUBJECT, cert.SubjectName.RawData));
-        template.Add(new ObjectAttribute(CKA_ISSUER, cert.Issuer));
-        template.Add(new ObjectAttribute(CKA_SERIAL_NUMBER, cert.SerialNumber));
+        template.Add(new ObjectAttribute(CKA_ISSUER, cert.IssuerName.RawData));
+        // CKA_SERIAL_NUMBER holds the DER INTEGER: GetSerialNumber gives its content bytes in
+        // reverse order.
+        byte[] serial = cert.GetSerialNumber();
+        Array.Reverse(serial);
+        template.Add(new ObjectAttribute(CKA_SERIAL_NUMBER, new byte[] { 0x02, (byte)serial.Length }.Concat(serial).ToArray()));
         template.Add(new ObjectAttribute(CKA_ID, label));
         // The parameter named label fills CKA_ID and the one named id fills CKA_LABEL. Callers
         // pass the value box text first and the name box text second to match this.
@@ -1694,7 +1707,7 @@ public sealed partial class MainForm : Form
 
     private void reinitializeButton_Click(object sender, EventArgs e)
     {
-        // The form stays disabled until InitializeCryptoki succeeds and enables it. As in
+        // The form stays disabled until InitializeCryptoki enables it again. As in
         // refresh_Click, the monitoring thread is told to stop and the library is finalised first,
         // so that Initialize does not find it still initialised.
         this.Enabled = false;
@@ -1715,6 +1728,7 @@ public sealed partial class MainForm : Form
     {
         AboutForm aboutDialog = new AboutForm();
         aboutDialog.ShowDialog(this);
+        aboutDialog.Dispose();
     }
 
     private void exitToolStrip_Click(object sender, EventArgs e)

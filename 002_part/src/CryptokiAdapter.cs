@@ -512,6 +512,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
             status != CKR_ATTRIBUTE_TYPE_INVALID
            )
         {
+            FreeAttributes(attrMarsh);
             return status;
         }
 
@@ -866,7 +867,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
                 encContent.Add(temp[i]);
             }
         }
-        return 0;
+        return status;
     }
 
     public override int C_Encrypt(int session, IList<byte> plainText, IList<byte> encContent)
