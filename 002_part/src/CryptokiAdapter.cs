@@ -297,7 +297,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
     public override int C_CloseAllSessions(int slot)
     {
-        return mTL.Start(slot);
+        return mTL.C_CloseAllSessions(slot);
     }
 
     public override int C_SetPIN(int session, IList<byte> oldPin, IList<byte> newPin)
@@ -370,7 +370,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
     }
     public override int C_Logout(int session)
     {
-        return mTL.Stop(session);
+        return mTL.C_Logout(session);
     }
     public override int C_CreateObject(int session, ICollection attrMarsh, out int objectID)
     {
@@ -458,7 +458,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
     public override int C_FindObjectsFinal(int session)
     {
-        return mTL.Reset(session);
+        return mTL.C_FindObjectsFinal(session);
     }
 
     public override int C_GetObjectSize(int session, int objectID, out int size)
@@ -710,14 +710,14 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
         int length = 0;
         byte[] sign;
 
-        status = mTL.Sign(session, ToByteArray(data), data.Count, null, ref length);
+        status = mTL.C_SignRecover(session, ToByteArray(data), data.Count, null, ref length);
         if (status != 0)
         {
             return status;
         }
 
         sign = new byte[length];
-        status = mTL.Sign(session, ToByteArray(data), data.Count, sign, ref length);
+        status = mTL.C_SignRecover(session, ToByteArray(data), data.Count, sign, ref length);
         if (status == 0)
         {
             for (int i = 0; i < length; i++)
@@ -1061,14 +1061,14 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
         int maxLen = 0;
         byte[] rdata;
 
-        status = mTL.Verify(session, ToByteArray(encText), encText.Count, null, ref maxLen);
+        status = mTL.C_DecryptVerifyUpdate(session, ToByteArray(encText), encText.Count, null, ref maxLen);
         if (status != 0)
         {
             return status;
         }
 
         rdata = new byte[maxLen];
-        status = mTL.Verify(session, ToByteArray(encText), encText.Count, rdata, ref maxLen);
+        status = mTL.C_DecryptVerifyUpdate(session, ToByteArray(encText), encText.Count, rdata, ref maxLen);
         if (status == 0)
         {
             for (int i = 0; i < maxLen; i++)
@@ -1253,12 +1253,12 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
     public override int C_CancelFunction(int session)
     {
-        return mTL.Lock(session);
+        return mTL.C_CancelFunction(session);
     }
 
     public override int C_GetFunctionStatus(int session)
     {
-        return mTL.Unlock(session);
+        return mTL.C_GetFunctionStatus(session);
     }
 
     public override int C_InitToken(int slot, IList<byte> pin, string label)

@@ -39,22 +39,22 @@ internal sealed class Pkcs11Library : IDisposable
  this.LoadFunctions(out this.funcs);
  }
  /// <summary>
- /// The lockHandler flag picks how funcs is filled. True uses the module's function-list export.
+ /// The useFunctionList flag picks how funcs is filled. True uses the module's function-list export.
  /// False resolves each function by its exported name.
  /// </summary>
- internal Pkcs11Library(string modulePath, bool lockHandler)
+ internal Pkcs11Library(string modulePath, bool useFunctionList)
  {
  if (modulePath == null)
  {
  throw new ArgumentNullException(ResourceStrings.GetString(-667040097));
  }
  this.hModule = NativeMemory.LoadModule(modulePath);
- if (lockHandler)
+ if (useFunctionList)
  {
  this.LoadFunctions(out this.funcs);
  return;
  }
- this.LoadFunctionsNonLockHandler(out this.funcs);
+ this.LoadFunctionsByName(out this.funcs);
  }
  /// <summary>
  /// Frees the module handle but leaves disposed false. Another Close call then does nothing, while
@@ -85,8 +85,8 @@ internal sealed class Pkcs11Library : IDisposable
  }
  // A new delegate is built on every call. If the table entry is IntPtr.Zero,
  // Marshal.GetDelegateForFunctionPointer throws ArgumentNullException before anything native runs.
- Pkcs11Library.GetInfoFunction @object = (Pkcs11Library.GetInfoFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Initialize, typeof(Pkcs11Library.GetInfoFunction));
- return @object(args);
+ Pkcs11Library.FuncC_Initialize function = (Pkcs11Library.FuncC_Initialize)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Initialize, typeof(Pkcs11Library.FuncC_Initialize));
+ return function(args);
  }
  /// <summary>
  /// Per PKCS#11, Reserved must be IntPtr.Zero.
@@ -97,8 +97,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_Finalize @object = (Pkcs11Library.FuncC_Finalize)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Finalize, typeof(Pkcs11Library.FuncC_Finalize));
- return @object(Reserved);
+ Pkcs11Library.FuncC_Finalize function = (Pkcs11Library.FuncC_Finalize)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Finalize, typeof(Pkcs11Library.FuncC_Finalize));
+ return function(Reserved);
  }
  /// <summary>
  /// Info is passed by reference, so the module fills the caller's struct in place.
@@ -109,8 +109,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetFunctionListFunction @object = (Pkcs11Library.GetFunctionListFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetInfo, typeof(Pkcs11Library.GetFunctionListFunction));
- return @object(ref Info);
+ Pkcs11Library.FuncC_GetInfo function = (Pkcs11Library.FuncC_GetInfo)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetInfo, typeof(Pkcs11Library.FuncC_GetInfo));
+ return function(ref Info);
  }
  /// <summary>
  /// Requires hModule to be loaded. A failed return from the list function, or a null list pointer,
@@ -122,13 +122,13 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- IntPtr intPtr = NativeMemory.GetProcAddress(this.hModule, ResourceStrings.GetString(-667040019));
- Pkcs11Library.FuncC_GetFunctionList funcC_GetFunctionList = (Pkcs11Library.FuncC_GetFunctionList)Marshal.GetDelegateForFunctionPointer(intPtr, typeof(Pkcs11Library.FuncC_GetFunctionList));
- IntPtr ptr = IntPtr.Zero;
+ IntPtr entry = NativeMemory.GetProcAddress(this.hModule, ResourceStrings.GetString(-667040019));
+ Pkcs11Library.FuncC_GetFunctionList funcC_GetFunctionList = (Pkcs11Library.FuncC_GetFunctionList)Marshal.GetDelegateForFunctionPointer(entry, typeof(Pkcs11Library.FuncC_GetFunctionList));
+ IntPtr list = IntPtr.Zero;
  // The list pointer points into the module's memory. It is copied into a managed struct below and
  // not kept.
- int num = funcC_GetFunctionList(out ptr);
- if (num != 0 || ptr == IntPtr.Zero)
+ int status = funcC_GetFunctionList(out list);
+ if (status != 0 || list == IntPtr.Zero)
  {
  throw new InternalException(ResourceStrings.GetString(-667040011));
  }
@@ -138,18 +138,18 @@ internal sealed class Pkcs11Library : IDisposable
  PlatformID platform = Environment.OSVersion.Platform;
  if (platform == PlatformID.Unix || platform == PlatformID.MacOSX)
  {
- FunctionListHolder functionListHolder = (FunctionListHolder)NativeMemory.PtrToStructure(ptr, typeof(FunctionListHolder));
+ FunctionListHolder functionListHolder = (FunctionListHolder)NativeMemory.PtrToStructure(list, typeof(FunctionListHolder));
  pp = functionListHolder.FillFunctionList();
  return;
  }
- pp = (FunctionList)NativeMemory.PtrToStructure(ptr, typeof(FunctionList));
+ pp = (FunctionList)NativeMemory.PtrToStructure(list, typeof(FunctionList));
  }
  /// <summary>
  /// Looks up each entry point by export name instead of asking the module for its table. Any name
  /// the module does not export leaves that field with whatever GetProcAddress returns for a missing
  /// symbol. Calling that wrapper then fails, or misbehaves, at call time rather than here.
  /// </summary>
- private void LoadFunctionsNonLockHandler(out FunctionList pp)
+ private void LoadFunctionsByName(out FunctionList pp)
  {
  if (this.disposed)
  {
@@ -236,8 +236,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.InitializeFunction @object = (Pkcs11Library.InitializeFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetSlotList, typeof(Pkcs11Library.InitializeFunction));
- return @object(TokenPresent, SlotList, ref Count);
+ Pkcs11Library.FuncC_GetSlotList function = (Pkcs11Library.FuncC_GetSlotList)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetSlotList, typeof(Pkcs11Library.FuncC_GetSlotList));
+ return function(TokenPresent, SlotList, ref Count);
  }
  /// <summary>
  /// Same sizing pattern as C_GetSlotList. A null MechanismList asks only for the count.
@@ -248,8 +248,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetTokenInfoFunction @object = (Pkcs11Library.GetTokenInfoFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetMechanismList, typeof(Pkcs11Library.GetTokenInfoFunction));
- return @object(SlotID, MechanismList, ref Count);
+ Pkcs11Library.FuncC_GetMechanismList function = (Pkcs11Library.FuncC_GetMechanismList)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetMechanismList, typeof(Pkcs11Library.FuncC_GetMechanismList));
+ return function(SlotID, MechanismList, ref Count);
  }
  internal int C_GetSlotInfo(int SlotID, ref SlotInfoStruct SlotInfo)
  {
@@ -257,8 +257,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetMechanismInfoFunction @object = (Pkcs11Library.GetMechanismInfoFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetSlotInfo, typeof(Pkcs11Library.GetMechanismInfoFunction));
- return @object(SlotID, ref SlotInfo);
+ Pkcs11Library.FuncC_GetSlotInfo function = (Pkcs11Library.FuncC_GetSlotInfo)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetSlotInfo, typeof(Pkcs11Library.FuncC_GetSlotInfo));
+ return function(SlotID, ref SlotInfo);
  }
  internal int C_GetTokenInfo(int SlotID, ref TokenInfoStruct TokenInfo)
  {
@@ -266,8 +266,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetMechanismListFunction @object = (Pkcs11Library.GetMechanismListFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetTokenInfo, typeof(Pkcs11Library.GetMechanismListFunction));
- return @object(SlotID, ref TokenInfo);
+ Pkcs11Library.FuncC_GetTokenInfo function = (Pkcs11Library.FuncC_GetTokenInfo)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetTokenInfo, typeof(Pkcs11Library.FuncC_GetTokenInfo));
+ return function(SlotID, ref TokenInfo);
  }
  internal int C_GetMechanismInfo(int SlotID, int Type, ref MechanismInfoStruct MechanismInfo)
  {
@@ -275,8 +275,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetSlotInfoFunction @object = (Pkcs11Library.GetSlotInfoFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetMechanismInfo, typeof(Pkcs11Library.GetSlotInfoFunction));
- return @object(SlotID, Type, ref MechanismInfo);
+ Pkcs11Library.FuncC_GetMechanismInfo function = (Pkcs11Library.FuncC_GetMechanismInfo)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetMechanismInfo, typeof(Pkcs11Library.FuncC_GetMechanismInfo));
+ return function(SlotID, Type, ref MechanismInfo);
  }
  /// <summary>
  /// PinLen gives the PIN length separately from the array. It must not exceed Pin.Length, since the
@@ -288,8 +288,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SignInitFunction @object = (Pkcs11Library.SignInitFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_InitToken, typeof(Pkcs11Library.SignInitFunction));
- return @object(SlotID, Pin, PinLen, Label);
+ Pkcs11Library.FuncC_InitToken function = (Pkcs11Library.FuncC_InitToken)Marshal.GetDelegateForFunctionPointer(this.funcs.C_InitToken, typeof(Pkcs11Library.FuncC_InitToken));
+ return function(SlotID, Pin, PinLen, Label);
  }
  internal int C_InitPIN(int SessionHandle, byte[] Pin, int PinLen)
  {
@@ -297,8 +297,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GenerateRandomFunction @object = (Pkcs11Library.GenerateRandomFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_InitPIN, typeof(Pkcs11Library.GenerateRandomFunction));
- return @object(SessionHandle, Pin, PinLen);
+ Pkcs11Library.FuncC_InitPIN function = (Pkcs11Library.FuncC_InitPIN)Marshal.GetDelegateForFunctionPointer(this.funcs.C_InitPIN, typeof(Pkcs11Library.FuncC_InitPIN));
+ return function(SessionHandle, Pin, PinLen);
  }
  /// <summary>
  /// OldLen and NewLen must each fit within their own arrays. Neither is checked here.
@@ -309,8 +309,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DecryptFunction @object = (Pkcs11Library.DecryptFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SetPIN, typeof(Pkcs11Library.DecryptFunction));
- return @object(SessionHandle, OldPin, OldLen, NewPin, NewLen);
+ Pkcs11Library.FuncC_SetPIN function = (Pkcs11Library.FuncC_SetPIN)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SetPIN, typeof(Pkcs11Library.FuncC_SetPIN));
+ return function(SessionHandle, OldPin, OldLen, NewPin, NewLen);
  }
  /// <summary>
  /// Application and Notify are passed through as raw pointers. SessionHandle receives the new
@@ -322,8 +322,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.CreateObjectFunction @object = (Pkcs11Library.CreateObjectFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_OpenSession, typeof(Pkcs11Library.CreateObjectFunction));
- return @object(SlotID, Flags, Application, Notify, ref SessionHandle);
+ Pkcs11Library.FuncC_OpenSession function = (Pkcs11Library.FuncC_OpenSession)Marshal.GetDelegateForFunctionPointer(this.funcs.C_OpenSession, typeof(Pkcs11Library.FuncC_OpenSession));
+ return function(SlotID, Flags, Application, Notify, ref SessionHandle);
  }
  internal int C_CloseSession(int SessionHandle)
  {
@@ -331,21 +331,21 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.LogoutFunction @object = (Pkcs11Library.LogoutFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CloseSession, typeof(Pkcs11Library.LogoutFunction));
- return @object(SessionHandle);
+ Pkcs11Library.FuncC_CloseSession function = (Pkcs11Library.FuncC_CloseSession)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CloseSession, typeof(Pkcs11Library.FuncC_CloseSession));
+ return function(SessionHandle);
  }
  /// <summary>
  /// Calls the module's close-all-sessions entry for the given slot, despite its name. Every session
  /// on that slot is ended, not just ones opened through this wrapper.
  /// </summary>
- internal int Start(int SlotID)
+ internal int C_CloseAllSessions(int SlotID)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FinalizeFunction @object = (Pkcs11Library.FinalizeFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CloseAllSessions, typeof(Pkcs11Library.FinalizeFunction));
- return @object(SlotID);
+ Pkcs11Library.FuncC_CloseAllSessions function = (Pkcs11Library.FuncC_CloseAllSessions)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CloseAllSessions, typeof(Pkcs11Library.FuncC_CloseAllSessions));
+ return function(SlotID);
  }
  internal int C_GetSessionInfo(int SessionHandle, ref SessionInfoStruct SessionInfo)
  {
@@ -353,8 +353,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetAttributeSizeFunction @object = (Pkcs11Library.GetAttributeSizeFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetSessionInfo, typeof(Pkcs11Library.GetAttributeSizeFunction));
- return @object(SessionHandle, ref SessionInfo);
+ Pkcs11Library.FuncC_GetSessionInfo function = (Pkcs11Library.FuncC_GetSessionInfo)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetSessionInfo, typeof(Pkcs11Library.FuncC_GetSessionInfo));
+ return function(SessionHandle, ref SessionInfo);
  }
  /// <summary>
  /// Same sizing pattern. A null OperationState asks for the required length in OperationLen.
@@ -365,8 +365,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SeedRandomFunction @object = (Pkcs11Library.SeedRandomFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetOperationState, typeof(Pkcs11Library.SeedRandomFunction));
- return @object(SessionHandle, OperationState, ref OperationLen);
+ Pkcs11Library.FuncC_GetOperationState function = (Pkcs11Library.FuncC_GetOperationState)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetOperationState, typeof(Pkcs11Library.FuncC_GetOperationState));
+ return function(SessionHandle, OperationState, ref OperationLen);
  }
  /// <summary>
  /// Restores a state blob from C_GetOperationState. OperationLen must match the blob's length.
@@ -377,8 +377,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GenerateKeyPairFunction @object = (Pkcs11Library.GenerateKeyPairFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SetOperationState, typeof(Pkcs11Library.GenerateKeyPairFunction));
- return @object(SessionHandle, OperationState, OperationLen, EncryptionKeyHandle, AuthenticationKeyHandle);
+ Pkcs11Library.FuncC_SetOperationState function = (Pkcs11Library.FuncC_SetOperationState)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SetOperationState, typeof(Pkcs11Library.FuncC_SetOperationState));
+ return function(SessionHandle, OperationState, OperationLen, EncryptionKeyHandle, AuthenticationKeyHandle);
  }
  internal int C_Login(int SessionHandle, int UserType, byte[] Pin, int PinLen)
  {
@@ -386,20 +386,20 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SetOperationStateFunction @object = (Pkcs11Library.SetOperationStateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Login, typeof(Pkcs11Library.SetOperationStateFunction));
- return @object(SessionHandle, UserType, Pin, PinLen);
+ Pkcs11Library.FuncC_Login function = (Pkcs11Library.FuncC_Login)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Login, typeof(Pkcs11Library.FuncC_Login));
+ return function(SessionHandle, UserType, Pin, PinLen);
  }
  /// <summary>
  /// Calls the module's logout entry for the session's token.
  /// </summary>
- internal int Stop(int SessionHandle)
+ internal int C_Logout(int SessionHandle)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetFunctionStatusFunction @object = (Pkcs11Library.GetFunctionStatusFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Logout, typeof(Pkcs11Library.GetFunctionStatusFunction));
- return @object(SessionHandle);
+ Pkcs11Library.FuncC_Logout function = (Pkcs11Library.FuncC_Logout)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Logout, typeof(Pkcs11Library.FuncC_Logout));
+ return function(SessionHandle);
  }
  /// <summary>
  /// ulCount is the number of template entries to read. It must not exceed pTemplate.Length.
@@ -410,8 +410,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetSlotListFunction @object = (Pkcs11Library.GetSlotListFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CreateObject, typeof(Pkcs11Library.GetSlotListFunction));
- return @object(SessionHandle, pTemplate, ulCount, ref ObjectHandle);
+ Pkcs11Library.FuncC_CreateObject function = (Pkcs11Library.FuncC_CreateObject)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CreateObject, typeof(Pkcs11Library.FuncC_CreateObject));
+ return function(SessionHandle, pTemplate, ulCount, ref ObjectHandle);
  }
  internal int C_CopyObject(int SessionHandle, int ObjectHandle, AttributeStruct[] pTemplate, int ulCount, ref int NewHandle)
  {
@@ -419,8 +419,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.WaitForSlotEventFunction @object = (Pkcs11Library.WaitForSlotEventFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CopyObject, typeof(Pkcs11Library.WaitForSlotEventFunction));
- return @object(SessionHandle, ObjectHandle, pTemplate, ulCount, ref NewHandle);
+ Pkcs11Library.FuncC_CopyObject function = (Pkcs11Library.FuncC_CopyObject)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CopyObject, typeof(Pkcs11Library.FuncC_CopyObject));
+ return function(SessionHandle, ObjectHandle, pTemplate, ulCount, ref NewHandle);
  }
  internal int C_DestroyObject(int SessionHandle, int ObjectHandle)
  {
@@ -428,8 +428,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.CloseAllSessionsFunction @object = (Pkcs11Library.CloseAllSessionsFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DestroyObject, typeof(Pkcs11Library.CloseAllSessionsFunction));
- return @object(SessionHandle, ObjectHandle);
+ Pkcs11Library.FuncC_DestroyObject function = (Pkcs11Library.FuncC_DestroyObject)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DestroyObject, typeof(Pkcs11Library.FuncC_DestroyObject));
+ return function(SessionHandle, ObjectHandle);
  }
  internal int C_GetObjectSize(int SessionHandle, int ObjectHandle, ref int ObjectSize)
  {
@@ -437,8 +437,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SetPinFunction @object = (Pkcs11Library.SetPinFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetObjectSize, typeof(Pkcs11Library.SetPinFunction));
- return @object(SessionHandle, ObjectHandle, ref ObjectSize);
+ Pkcs11Library.FuncC_GetObjectSize function = (Pkcs11Library.FuncC_GetObjectSize)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetObjectSize, typeof(Pkcs11Library.FuncC_GetObjectSize));
+ return function(SessionHandle, ObjectHandle, ref ObjectSize);
  }
  /// <summary>
  /// This is the only template call whose delegate marks the array [In][Out], so values the module
@@ -451,8 +451,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_GetAttributeValue @object = (Pkcs11Library.FuncC_GetAttributeValue)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetAttributeValue, typeof(Pkcs11Library.FuncC_GetAttributeValue));
- return @object(SessionHandle, ObjectHandle, Template, Count);
+ Pkcs11Library.FuncC_GetAttributeValue function = (Pkcs11Library.FuncC_GetAttributeValue)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetAttributeValue, typeof(Pkcs11Library.FuncC_GetAttributeValue));
+ return function(SessionHandle, ObjectHandle, Template, Count);
  }
  internal int C_SetAttributeValue(int SessionHandle, int ObjectHandle, AttributeStruct[] Template, int Count)
  {
@@ -460,8 +460,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetObjectSizeFunction @object = (Pkcs11Library.GetObjectSizeFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SetAttributeValue, typeof(Pkcs11Library.GetObjectSizeFunction));
- return @object(SessionHandle, ObjectHandle, Template, Count);
+ Pkcs11Library.FuncC_SetAttributeValue function = (Pkcs11Library.FuncC_SetAttributeValue)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SetAttributeValue, typeof(Pkcs11Library.FuncC_SetAttributeValue));
+ return function(SessionHandle, ObjectHandle, Template, Count);
  }
  /// <summary>
  /// Begins a search. Only one search can be active per session until Reset ends it.
@@ -472,8 +472,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_FindObjectsInit @object = (Pkcs11Library.FuncC_FindObjectsInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_FindObjectsInit, typeof(Pkcs11Library.FuncC_FindObjectsInit));
- return @object(SessionHandle, Template, Count);
+ Pkcs11Library.FuncC_FindObjectsInit function = (Pkcs11Library.FuncC_FindObjectsInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_FindObjectsInit, typeof(Pkcs11Library.FuncC_FindObjectsInit));
+ return function(SessionHandle, Template, Count);
  }
  /// <summary>
  /// MaxObject caps how many handles are written. ObjectCount reports how many were. A count of 0
@@ -485,20 +485,20 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_FindObjects @object = (Pkcs11Library.FuncC_FindObjects)Marshal.GetDelegateForFunctionPointer(this.funcs.C_FindObjects, typeof(Pkcs11Library.FuncC_FindObjects));
- return @object(SessionHandle, ObjectHandleList, MaxObject, ref ObjectCount);
+ Pkcs11Library.FuncC_FindObjects function = (Pkcs11Library.FuncC_FindObjects)Marshal.GetDelegateForFunctionPointer(this.funcs.C_FindObjects, typeof(Pkcs11Library.FuncC_FindObjects));
+ return function(SessionHandle, ObjectHandleList, MaxObject, ref ObjectCount);
  }
  /// <summary>
  /// Calls the module's find-objects-final entry, ending the search begun by C_FindObjectsInit.
  /// </summary>
- internal int Reset(int SessionHandle)
+ internal int C_FindObjectsFinal(int SessionHandle)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_FindObjectsFinal @object = (Pkcs11Library.FuncC_FindObjectsFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_FindObjectsFinal, typeof(Pkcs11Library.FuncC_FindObjectsFinal));
- return @object(SessionHandle);
+ Pkcs11Library.FuncC_FindObjectsFinal function = (Pkcs11Library.FuncC_FindObjectsFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_FindObjectsFinal, typeof(Pkcs11Library.FuncC_FindObjectsFinal));
+ return function(SessionHandle);
  }
  internal int C_EncryptInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle)
  {
@@ -506,8 +506,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_EncryptInit @object = (Pkcs11Library.FuncC_EncryptInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_EncryptInit, typeof(Pkcs11Library.FuncC_EncryptInit));
- return @object(SessionHandle, ref Mechanism, KeyHandle);
+ Pkcs11Library.FuncC_EncryptInit function = (Pkcs11Library.FuncC_EncryptInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_EncryptInit, typeof(Pkcs11Library.FuncC_EncryptInit));
+ return function(SessionHandle, ref Mechanism, KeyHandle);
  }
  /// <summary>
  /// Single-part encryption. EncryptedDataLen is the buffer size on input and the output length on
@@ -519,8 +519,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DigestFunction @object = (Pkcs11Library.DigestFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Encrypt, typeof(Pkcs11Library.DigestFunction));
- return @object(SessionHandle, Data, DataLen, EncryptedData, ref EncryptedDataLen);
+ Pkcs11Library.FuncC_Encrypt function = (Pkcs11Library.FuncC_Encrypt)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Encrypt, typeof(Pkcs11Library.FuncC_Encrypt));
+ return function(SessionHandle, Data, DataLen, EncryptedData, ref EncryptedDataLen);
  }
  /// <summary>
  /// Multi-part step. Output may be shorter than the input, or empty, while the mechanism buffers a
@@ -532,8 +532,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_EncryptUpdate @object = (Pkcs11Library.FuncC_EncryptUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_EncryptUpdate, typeof(Pkcs11Library.FuncC_EncryptUpdate));
- return @object(SessionHandle, Data, DataLen, EncryptedData, ref EncryptedDataLen);
+ Pkcs11Library.FuncC_EncryptUpdate function = (Pkcs11Library.FuncC_EncryptUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_EncryptUpdate, typeof(Pkcs11Library.FuncC_EncryptUpdate));
+ return function(SessionHandle, Data, DataLen, EncryptedData, ref EncryptedDataLen);
  }
  /// <summary>
  /// Ends the multi-part encryption and emits any buffered bytes. The same sizing rule applies to
@@ -545,8 +545,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetOperationStateFunction @object = (Pkcs11Library.GetOperationStateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_EncryptFinal, typeof(Pkcs11Library.GetOperationStateFunction));
- return @object(SessionHandle, LastEncryptedPart, ref LastEncryptedPartLen);
+ Pkcs11Library.FuncC_EncryptFinal function = (Pkcs11Library.FuncC_EncryptFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_EncryptFinal, typeof(Pkcs11Library.FuncC_EncryptFinal));
+ return function(SessionHandle, LastEncryptedPart, ref LastEncryptedPartLen);
  }
  internal int C_DecryptInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle)
  {
@@ -554,8 +554,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetAttributeValueFunction @object = (Pkcs11Library.GetAttributeValueFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptInit, typeof(Pkcs11Library.GetAttributeValueFunction));
- return @object(SessionHandle, ref Mechanism, KeyHandle);
+ Pkcs11Library.FuncC_DecryptInit function = (Pkcs11Library.FuncC_DecryptInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptInit, typeof(Pkcs11Library.FuncC_DecryptInit));
+ return function(SessionHandle, ref Mechanism, KeyHandle);
  }
  /// <summary>
  /// Same in/out length rule as C_Encrypt, with Data as the output buffer.
@@ -566,8 +566,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.EncryptUpdateFunction @object = (Pkcs11Library.EncryptUpdateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Decrypt, typeof(Pkcs11Library.EncryptUpdateFunction));
- return @object(SessionHandle, EncryptedData, EncryptedDataLen, Data, ref DataLen);
+ Pkcs11Library.FuncC_Decrypt function = (Pkcs11Library.FuncC_Decrypt)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Decrypt, typeof(Pkcs11Library.FuncC_Decrypt));
+ return function(SessionHandle, EncryptedData, EncryptedDataLen, Data, ref DataLen);
  }
  internal int C_DecryptUpdate(int SessionHandle, byte[] EncryptedData, int EncryptedDataLen, byte[] Data, ref int DataLen)
  {
@@ -575,8 +575,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SignUpdateFunction @object = (Pkcs11Library.SignUpdateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptUpdate, typeof(Pkcs11Library.SignUpdateFunction));
- return @object(SessionHandle, EncryptedData, EncryptedDataLen, Data, ref DataLen);
+ Pkcs11Library.FuncC_DecryptUpdate function = (Pkcs11Library.FuncC_DecryptUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptUpdate, typeof(Pkcs11Library.FuncC_DecryptUpdate));
+ return function(SessionHandle, EncryptedData, EncryptedDataLen, Data, ref DataLen);
  }
  internal int C_DecryptFinal(int SessionHandle, byte[] LastPart, ref int LastPartLen)
  {
@@ -584,8 +584,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DigestKeyFunction @object = (Pkcs11Library.DigestKeyFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptFinal, typeof(Pkcs11Library.DigestKeyFunction));
- return @object(SessionHandle, LastPart, ref LastPartLen);
+ Pkcs11Library.FuncC_DecryptFinal function = (Pkcs11Library.FuncC_DecryptFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptFinal, typeof(Pkcs11Library.FuncC_DecryptFinal));
+ return function(SessionHandle, LastPart, ref LastPartLen);
  }
  internal int C_DigestInit(int SessionHandle, ref MechanismStruct Mechanism)
  {
@@ -593,8 +593,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FindObjectsInitFunction @object = (Pkcs11Library.FindObjectsInitFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestInit, typeof(Pkcs11Library.FindObjectsInitFunction));
- return @object(SessionHandle, ref Mechanism);
+ Pkcs11Library.FuncC_DigestInit function = (Pkcs11Library.FuncC_DigestInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestInit, typeof(Pkcs11Library.FuncC_DigestInit));
+ return function(SessionHandle, ref Mechanism);
  }
  /// <summary>
  /// Same in/out length rule. A null DataDigest returns the digest length only.
@@ -605,8 +605,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.EncryptFinalFunction @object = (Pkcs11Library.EncryptFinalFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Digest, typeof(Pkcs11Library.EncryptFinalFunction));
- return @object(SessionHandle, Data, DataLen, DataDigest, ref DataDigestLen);
+ Pkcs11Library.FuncC_Digest function = (Pkcs11Library.FuncC_Digest)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Digest, typeof(Pkcs11Library.FuncC_Digest));
+ return function(SessionHandle, Data, DataLen, DataDigest, ref DataDigestLen);
  }
  internal int C_DigestUpdate(int SessionHandle, byte[] Data, int DataLen)
  {
@@ -614,8 +614,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SignFinalFunction @object = (Pkcs11Library.SignFinalFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestUpdate, typeof(Pkcs11Library.SignFinalFunction));
- return @object(SessionHandle, Data, DataLen);
+ Pkcs11Library.FuncC_DigestUpdate function = (Pkcs11Library.FuncC_DigestUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestUpdate, typeof(Pkcs11Library.FuncC_DigestUpdate));
+ return function(SessionHandle, Data, DataLen);
  }
  /// <summary>
  /// Feeds the value of a key object into the running digest, so no key bytes pass through managed
@@ -627,8 +627,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetSessionInfoFunction @object = (Pkcs11Library.GetSessionInfoFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestKey, typeof(Pkcs11Library.GetSessionInfoFunction));
- return @object(SessionHandle, KeyHandle);
+ Pkcs11Library.FuncC_DigestKey function = (Pkcs11Library.FuncC_DigestKey)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestKey, typeof(Pkcs11Library.FuncC_DigestKey));
+ return function(SessionHandle, KeyHandle);
  }
  internal int C_DigestFinal(int SessionHandle, byte[] DataDigest, ref int DataDigestLen)
  {
@@ -636,8 +636,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SetAttributeValueFunction @object = (Pkcs11Library.SetAttributeValueFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestFinal, typeof(Pkcs11Library.SetAttributeValueFunction));
- return @object(SessionHandle, DataDigest, ref DataDigestLen);
+ Pkcs11Library.FuncC_DigestFinal function = (Pkcs11Library.FuncC_DigestFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestFinal, typeof(Pkcs11Library.FuncC_DigestFinal));
+ return function(SessionHandle, DataDigest, ref DataDigestLen);
  }
  internal int C_SignInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle)
  {
@@ -645,8 +645,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.GetSlotSessionFunction @object = (Pkcs11Library.GetSlotSessionFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignInit, typeof(Pkcs11Library.GetSlotSessionFunction));
- return @object(SessionHandle, ref Mechanism, KeyHandle);
+ Pkcs11Library.FuncC_SignInit function = (Pkcs11Library.FuncC_SignInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignInit, typeof(Pkcs11Library.FuncC_SignInit));
+ return function(SessionHandle, ref Mechanism, KeyHandle);
  }
  /// <summary>
  /// Same in/out length rule as C_Encrypt. A null Signature returns the signature length.
@@ -657,8 +657,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SignRecoverFunction @object = (Pkcs11Library.SignRecoverFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Sign, typeof(Pkcs11Library.SignRecoverFunction));
- return @object(SessionHandle, Data, DataLen, Signature, ref SignatureLen);
+ Pkcs11Library.FuncC_Sign function = (Pkcs11Library.FuncC_Sign)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Sign, typeof(Pkcs11Library.FuncC_Sign));
+ return function(SessionHandle, Data, DataLen, Signature, ref SignatureLen);
  }
  internal int C_SignUpdate(int SessionHandle, byte[] Data, int DataLen)
  {
@@ -666,8 +666,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DecryptFinalFunction @object = (Pkcs11Library.DecryptFinalFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignUpdate, typeof(Pkcs11Library.DecryptFinalFunction));
- return @object(SessionHandle, Data, DataLen);
+ Pkcs11Library.FuncC_SignUpdate function = (Pkcs11Library.FuncC_SignUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignUpdate, typeof(Pkcs11Library.FuncC_SignUpdate));
+ return function(SessionHandle, Data, DataLen);
  }
  internal int C_SignFinal(int SessionHandle, byte[] Signature, ref int SignatureLen)
  {
@@ -675,8 +675,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DigestFinalFunction @object = (Pkcs11Library.DigestFinalFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignFinal, typeof(Pkcs11Library.DigestFinalFunction));
- return @object(SessionHandle, Signature, ref SignatureLen);
+ Pkcs11Library.FuncC_SignFinal function = (Pkcs11Library.FuncC_SignFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignFinal, typeof(Pkcs11Library.FuncC_SignFinal));
+ return function(SessionHandle, Signature, ref SignatureLen);
  }
  internal int C_SignRecoverInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle)
  {
@@ -684,20 +684,20 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.InitPinFunction @object = (Pkcs11Library.InitPinFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignRecoverInit, typeof(Pkcs11Library.InitPinFunction));
- return @object(SessionHandle, ref Mechanism, KeyHandle);
+ Pkcs11Library.FuncC_SignRecoverInit function = (Pkcs11Library.FuncC_SignRecoverInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignRecoverInit, typeof(Pkcs11Library.FuncC_SignRecoverInit));
+ return function(SessionHandle, ref Mechanism, KeyHandle);
  }
  /// <summary>
  /// Calls the module's sign-recover entry. It must follow C_SignRecoverInit, not C_SignInit.
  /// </summary>
- internal int Sign(int SessionHandle, byte[] Data, int DataLen, byte[] Signature, ref int SignatureLen)
+ internal int C_SignRecover(int SessionHandle, byte[] Data, int DataLen, byte[] Signature, ref int SignatureLen)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.CopyObjectFunction @object = (Pkcs11Library.CopyObjectFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignRecover, typeof(Pkcs11Library.CopyObjectFunction));
- return @object(SessionHandle, Data, DataLen, Signature, ref SignatureLen);
+ Pkcs11Library.FuncC_SignRecover function = (Pkcs11Library.FuncC_SignRecover)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignRecover, typeof(Pkcs11Library.FuncC_SignRecover));
+ return function(SessionHandle, Data, DataLen, Signature, ref SignatureLen);
  }
  internal int C_VerifyInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle)
  {
@@ -705,8 +705,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SessionLoginFunction @object = (Pkcs11Library.SessionLoginFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyInit, typeof(Pkcs11Library.SessionLoginFunction));
- return @object(SessionHandle, ref Mechanism, KeyHandle);
+ Pkcs11Library.FuncC_VerifyInit function = (Pkcs11Library.FuncC_VerifyInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyInit, typeof(Pkcs11Library.FuncC_VerifyInit));
+ return function(SessionHandle, ref Mechanism, KeyHandle);
  }
  /// <summary>
  /// SignatureLen is input only here. The result is carried in the return code, with no output
@@ -718,8 +718,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.VerifyInitFunction @object = (Pkcs11Library.VerifyInitFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Verify, typeof(Pkcs11Library.VerifyInitFunction));
- return @object(SessionHandle, Data, DataLen, Signature, SignatureLen);
+ Pkcs11Library.FuncC_Verify function = (Pkcs11Library.FuncC_Verify)Marshal.GetDelegateForFunctionPointer(this.funcs.C_Verify, typeof(Pkcs11Library.FuncC_Verify));
+ return function(SessionHandle, Data, DataLen, Signature, SignatureLen);
  }
  internal int C_VerifyUpdate(int SessionHandle, byte[] Data, int DataLen)
  {
@@ -727,8 +727,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DigestInitFunction @object = (Pkcs11Library.DigestInitFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyUpdate, typeof(Pkcs11Library.DigestInitFunction));
- return @object(SessionHandle, Data, DataLen);
+ Pkcs11Library.FuncC_VerifyUpdate function = (Pkcs11Library.FuncC_VerifyUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyUpdate, typeof(Pkcs11Library.FuncC_VerifyUpdate));
+ return function(SessionHandle, Data, DataLen);
  }
  /// <summary>
  /// Ends a multi-part verify. A mismatch is reported through the return code, not an exception.
@@ -739,8 +739,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.EncryptInitFunction @object = (Pkcs11Library.EncryptInitFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyFinal, typeof(Pkcs11Library.EncryptInitFunction));
- return @object(SessionHandle, Signature, SignatureLen);
+ Pkcs11Library.FuncC_VerifyFinal function = (Pkcs11Library.FuncC_VerifyFinal)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyFinal, typeof(Pkcs11Library.FuncC_VerifyFinal));
+ return function(SessionHandle, Signature, SignatureLen);
  }
  internal int C_VerifyRecoverInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle)
  {
@@ -748,8 +748,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.WrapKeyFunction @object = (Pkcs11Library.WrapKeyFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyRecoverInit, typeof(Pkcs11Library.WrapKeyFunction));
- return @object(SessionHandle, ref Mechanism, KeyHandle);
+ Pkcs11Library.FuncC_VerifyRecoverInit function = (Pkcs11Library.FuncC_VerifyRecoverInit)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyRecoverInit, typeof(Pkcs11Library.FuncC_VerifyRecoverInit));
+ return function(SessionHandle, ref Mechanism, KeyHandle);
  }
  /// <summary>
  /// Recovers data from the signature. DataLen follows the usual in/out length rule.
@@ -760,8 +760,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.VerifyRecoverFunction @object = (Pkcs11Library.VerifyRecoverFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyRecover, typeof(Pkcs11Library.VerifyRecoverFunction));
- return @object(SessionHandle, Signature, SignatureLen, Data, ref DataLen);
+ Pkcs11Library.FuncC_VerifyRecover function = (Pkcs11Library.FuncC_VerifyRecover)Marshal.GetDelegateForFunctionPointer(this.funcs.C_VerifyRecover, typeof(Pkcs11Library.FuncC_VerifyRecover));
+ return function(SessionHandle, Signature, SignatureLen, Data, ref DataLen);
  }
  /// <summary>
  /// Dual-function step. Digest and encryption operations must both be active on the session.
@@ -772,8 +772,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DigestUpdateFunction @object = (Pkcs11Library.DigestUpdateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestEncryptUpdate, typeof(Pkcs11Library.DigestUpdateFunction));
- return @object(SessionHandle, Data, DataLen, EncryptedPart, ref EncryptedPartLen);
+ Pkcs11Library.FuncC_DigestEncryptUpdate function = (Pkcs11Library.FuncC_DigestEncryptUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DigestEncryptUpdate, typeof(Pkcs11Library.FuncC_DigestEncryptUpdate));
+ return function(SessionHandle, Data, DataLen, EncryptedPart, ref EncryptedPartLen);
  }
  internal int C_DecryptDigestUpdate(int SessionHandle, byte[] EncryptedPart, int EncryptedPartLen, byte[] Data, ref int DataLen)
  {
@@ -781,8 +781,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DecryptUpdateFunction @object = (Pkcs11Library.DecryptUpdateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptDigestUpdate, typeof(Pkcs11Library.DecryptUpdateFunction));
- return @object(SessionHandle, EncryptedPart, EncryptedPartLen, Data, ref DataLen);
+ Pkcs11Library.FuncC_DecryptDigestUpdate function = (Pkcs11Library.FuncC_DecryptDigestUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptDigestUpdate, typeof(Pkcs11Library.FuncC_DecryptDigestUpdate));
+ return function(SessionHandle, EncryptedPart, EncryptedPartLen, Data, ref DataLen);
  }
  /// <summary>
  /// Dual-function step. Signing and encryption must both be active on the session.
@@ -793,21 +793,21 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.EncryptFunction @object = (Pkcs11Library.EncryptFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignEncryptUpdate, typeof(Pkcs11Library.EncryptFunction));
- return @object(SessionHandle, Data, DataLen, EncryptedData, ref EncryptedDataLen);
+ Pkcs11Library.FuncC_SignEncryptUpdate function = (Pkcs11Library.FuncC_SignEncryptUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SignEncryptUpdate, typeof(Pkcs11Library.FuncC_SignEncryptUpdate));
+ return function(SessionHandle, Data, DataLen, EncryptedData, ref EncryptedDataLen);
  }
  /// <summary>
  /// Calls the module's decrypt-verify-update entry. Decryption and verification must both be active
  /// on the session.
  /// </summary>
- internal int Verify(int SessionHandle, byte[] EncryptedData, int EncryptedDataLen, byte[] Data, ref int DataLen)
+ internal int C_DecryptVerifyUpdate(int SessionHandle, byte[] EncryptedData, int EncryptedDataLen, byte[] Data, ref int DataLen)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.VerifyUpdateFunction @object = (Pkcs11Library.VerifyUpdateFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptVerifyUpdate, typeof(Pkcs11Library.VerifyUpdateFunction));
- return @object(SessionHandle, EncryptedData, EncryptedDataLen, Data, ref DataLen);
+ Pkcs11Library.FuncC_DecryptVerifyUpdate function = (Pkcs11Library.FuncC_DecryptVerifyUpdate)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DecryptVerifyUpdate, typeof(Pkcs11Library.FuncC_DecryptVerifyUpdate));
+ return function(SessionHandle, EncryptedData, EncryptedDataLen, Data, ref DataLen);
  }
  internal int C_GenerateKey(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] Template, int Count, ref int KeyHandle)
  {
@@ -815,8 +815,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_GenerateKey @object = (Pkcs11Library.FuncC_GenerateKey)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateKey, typeof(Pkcs11Library.FuncC_GenerateKey));
- return @object(SessionHandle, ref Mechanism, Template, Count, ref KeyHandle);
+ Pkcs11Library.FuncC_GenerateKey function = (Pkcs11Library.FuncC_GenerateKey)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateKey, typeof(Pkcs11Library.FuncC_GenerateKey));
+ return function(SessionHandle, ref Mechanism, Template, Count, ref KeyHandle);
  }
  /// <summary>
  /// Public and Private receive the two new key handles. They are only meaningful when the return
@@ -828,8 +828,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_GenerateKeyPair @object = (Pkcs11Library.FuncC_GenerateKeyPair)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateKeyPair, typeof(Pkcs11Library.FuncC_GenerateKeyPair));
- return @object(SessionHandle, ref Mechanism, PublicTemplate, PubTempletCount, PrivateTemplate, PrivTempletCount, ref Public, ref Private);
+ Pkcs11Library.FuncC_GenerateKeyPair function = (Pkcs11Library.FuncC_GenerateKeyPair)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateKeyPair, typeof(Pkcs11Library.FuncC_GenerateKeyPair));
+ return function(SessionHandle, ref Mechanism, PublicTemplate, PubTempletCount, PrivateTemplate, PrivTempletCount, ref Public, ref Private);
  }
  /// <summary>
  /// Same sizing rule. A null WrappedKey returns the wrapped length in WrappedKeyLen.
@@ -840,8 +840,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.DeriveKeyFunction @object = (Pkcs11Library.DeriveKeyFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_WrapKey, typeof(Pkcs11Library.DeriveKeyFunction));
- return @object(SessionHandle, ref Mechanism, WrappingKeyHandle, KeyHandle, WrappedKey, ref WrappedKeyLen);
+ Pkcs11Library.FuncC_WrapKey function = (Pkcs11Library.FuncC_WrapKey)Marshal.GetDelegateForFunctionPointer(this.funcs.C_WrapKey, typeof(Pkcs11Library.FuncC_WrapKey));
+ return function(SessionHandle, ref Mechanism, WrappingKeyHandle, KeyHandle, WrappedKey, ref WrappedKeyLen);
  }
  internal int C_UnwrapKey(int SessionHandle, ref MechanismStruct Mechanism, int UnwrappingKeyHandle, byte[] WrappedKey, int WrappedKeyLen, AttributeStruct[] Template, int Count, ref int KeyHandle)
  {
@@ -849,8 +849,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FindObjectsBatchFunction @object = (Pkcs11Library.FindObjectsBatchFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_UnwrapKey, typeof(Pkcs11Library.FindObjectsBatchFunction));
- return @object(SessionHandle, ref Mechanism, UnwrappingKeyHandle, WrappedKey, WrappedKeyLen, Template, Count, ref KeyHandle);
+ Pkcs11Library.FuncC_UnwrapKey function = (Pkcs11Library.FuncC_UnwrapKey)Marshal.GetDelegateForFunctionPointer(this.funcs.C_UnwrapKey, typeof(Pkcs11Library.FuncC_UnwrapKey));
+ return function(SessionHandle, ref Mechanism, UnwrappingKeyHandle, WrappedKey, WrappedKeyLen, Template, Count, ref KeyHandle);
  }
  /// <summary>
  /// The new key's handle is written to KeyHandle. The base key is left in place.
@@ -861,8 +861,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FindObjectsFunction @object = (Pkcs11Library.FindObjectsFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DeriveKey, typeof(Pkcs11Library.FindObjectsFunction));
- return @object(SessionHandle, ref Mechanism, BaseKeyHandle, Template, Count, ref KeyHandle);
+ Pkcs11Library.FuncC_DeriveKey function = (Pkcs11Library.FuncC_DeriveKey)Marshal.GetDelegateForFunctionPointer(this.funcs.C_DeriveKey, typeof(Pkcs11Library.FuncC_DeriveKey));
+ return function(SessionHandle, ref Mechanism, BaseKeyHandle, Template, Count, ref KeyHandle);
  }
  internal int C_SeedRandom(int SessionHandle, byte[] Seed, int SeedLen)
  {
@@ -870,8 +870,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.VerifyFinalFunction @object = (Pkcs11Library.VerifyFinalFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SeedRandom, typeof(Pkcs11Library.VerifyFinalFunction));
- return @object(SessionHandle, Seed, SeedLen);
+ Pkcs11Library.FuncC_SeedRandom function = (Pkcs11Library.FuncC_SeedRandom)Marshal.GetDelegateForFunctionPointer(this.funcs.C_SeedRandom, typeof(Pkcs11Library.FuncC_SeedRandom));
+ return function(SessionHandle, Seed, SeedLen);
  }
  /// <summary>
  /// Num bytes are written into RandomNum, so the array must be at least Num long.
@@ -882,32 +882,32 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_GenerateRandom @object = (Pkcs11Library.FuncC_GenerateRandom)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateRandom, typeof(Pkcs11Library.FuncC_GenerateRandom));
- return @object(SessionHandle, RandomNum, Num);
+ Pkcs11Library.FuncC_GenerateRandom function = (Pkcs11Library.FuncC_GenerateRandom)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateRandom, typeof(Pkcs11Library.FuncC_GenerateRandom));
+ return function(SessionHandle, RandomNum, Num);
  }
  /// <summary>
  /// Calls the module's get-function-status entry for the session, despite its name.
  /// </summary>
- internal int Unlock(int SessionHandle)
+ internal int C_GetFunctionStatus(int SessionHandle)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.FuncC_GetFunctionStatus @object = (Pkcs11Library.FuncC_GetFunctionStatus)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetFunctionStatus, typeof(Pkcs11Library.FuncC_GetFunctionStatus));
- return @object(SessionHandle);
+ Pkcs11Library.FuncC_GetFunctionStatus function = (Pkcs11Library.FuncC_GetFunctionStatus)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GetFunctionStatus, typeof(Pkcs11Library.FuncC_GetFunctionStatus));
+ return function(SessionHandle);
  }
  /// <summary>
  /// Calls the module's cancel-function entry for the session, despite its name.
  /// </summary>
- internal int Lock(int SessionHandle)
+ internal int C_CancelFunction(int SessionHandle)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.CloseSessionFunction @object = (Pkcs11Library.CloseSessionFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CancelFunction, typeof(Pkcs11Library.CloseSessionFunction));
- return @object(SessionHandle);
+ Pkcs11Library.FuncC_CancelFunction function = (Pkcs11Library.FuncC_CancelFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_CancelFunction, typeof(Pkcs11Library.FuncC_CancelFunction));
+ return function(SessionHandle);
  }
  /// <summary>
  /// Depending on Flags, this may block until a slot event. SlotID receives the slot that changed.
@@ -918,8 +918,8 @@ internal sealed class Pkcs11Library : IDisposable
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
- Pkcs11Library.SeedSessionFunction @object = (Pkcs11Library.SeedSessionFunction)Marshal.GetDelegateForFunctionPointer(this.funcs.C_WaitForSlotEvent, typeof(Pkcs11Library.SeedSessionFunction));
- return @object(Flags, ref SlotID, Reserved);
+ Pkcs11Library.FuncC_WaitForSlotEvent function = (Pkcs11Library.FuncC_WaitForSlotEvent)Marshal.GetDelegateForFunctionPointer(this.funcs.C_WaitForSlotEvent, typeof(Pkcs11Library.FuncC_WaitForSlotEvent));
+ return function(Flags, ref SlotID, Reserved);
  }
  /// <summary>
  /// Suppresses finalization only after the release runs, so a throwing Close leaves the finalizer
@@ -934,7 +934,7 @@ internal sealed class Pkcs11Library : IDisposable
  /// Ordering matters: Close runs first because it throws once disposed is set. This runs the same
  /// on the finalizer path, freeing the module without touching other managed objects.
  /// </summary>
- protected void Release(bool disposing)
+ private void Release(bool disposing)
  {
  if (!this.disposed)
  {
@@ -950,151 +950,150 @@ internal sealed class Pkcs11Library : IDisposable
  this.Release(false);
  }
  /// <summary>
- /// All delegates below use Cdecl to match the module's exports. A delegate's name does not tell
- /// which entry it calls; what matters is that its parameter list matches the entry it is bound to
- /// in the wrappers above.
+ /// All delegates below use Cdecl to match the module's exports. Each is named after the entry it
+ /// is bound to in the wrappers above, and its parameter list matches that entry.
  /// </summary>
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int CloseSessionFunction(int p0);
+ internal delegate int FuncC_CancelFunction(int SessionHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FinalizeFunction(int p0);
+ internal delegate int FuncC_CloseAllSessions(int SlotID);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int LogoutFunction(int p0);
+ internal delegate int FuncC_CloseSession(int SessionHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetSlotListFunction(int p0, AttributeStruct[] p1, int p2, ref int p3);
+ internal delegate int FuncC_CreateObject(int SessionHandle, AttributeStruct[] pTemplate, int ulCount, ref int ObjectHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int WaitForSlotEventFunction(int p0, int p1, AttributeStruct[] p2, int p3, ref int p4);
+ internal delegate int FuncC_CopyObject(int SessionHandle, int ObjectHandle, AttributeStruct[] pTemplate, int ulCount, ref int NewHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int EncryptUpdateFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_Decrypt(int SessionHandle, byte[] EncryptedData, int EncryptedDataLen, byte[] Data, ref int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DecryptUpdateFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_DecryptDigestUpdate(int SessionHandle, byte[] EncryptedPart, int EncryptedPartLen, byte[] Data, ref int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DigestKeyFunction(int p0, byte[] p1, ref int p2);
+ internal delegate int FuncC_DecryptFinal(int SessionHandle, byte[] LastPart, ref int LastPartLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetAttributeValueFunction(int p0, ref MechanismStruct p1, int p2);
+ internal delegate int FuncC_DecryptInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SignUpdateFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_DecryptUpdate(int SessionHandle, byte[] EncryptedData, int EncryptedDataLen, byte[] Data, ref int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FindObjectsFunction(int p0, ref MechanismStruct p1, int p2, AttributeStruct[] p3, int p4, ref int p5);
+ internal delegate int FuncC_DeriveKey(int SessionHandle, ref MechanismStruct Mechanism, int BaseKeyHandle, AttributeStruct[] Template, int Count, ref int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int VerifyUpdateFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_DecryptVerifyUpdate(int SessionHandle, byte[] EncryptedData, int EncryptedDataLen, byte[] Data, ref int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int CloseAllSessionsFunction(int p0, int p1);
+ internal delegate int FuncC_DestroyObject(int SessionHandle, int ObjectHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int EncryptFinalFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_Digest(int SessionHandle, byte[] Data, int DataLen, byte[] DataDigest, ref int DataDigestLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DigestUpdateFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_DigestEncryptUpdate(int SessionHandle, byte[] Data, int DataLen, byte[] EncryptedPart, ref int EncryptedPartLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SetAttributeValueFunction(int p0, byte[] p1, ref int p2);
+ internal delegate int FuncC_DigestFinal(int SessionHandle, byte[] DataDigest, ref int DataDigestLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FindObjectsInitFunction(int p0, ref MechanismStruct p1);
+ internal delegate int FuncC_DigestInit(int SessionHandle, ref MechanismStruct Mechanism);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SignFinalFunction(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_DigestUpdate(int SessionHandle, byte[] Data, int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetSessionInfoFunction(int p0, int p1);
+ internal delegate int FuncC_DigestKey(int SessionHandle, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DigestFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_Encrypt(int SessionHandle, byte[] Data, int DataLen, byte[] EncryptedData, ref int EncryptedDataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetOperationStateFunction(int p0, byte[] p1, ref int p2);
+ internal delegate int FuncC_EncryptFinal(int SessionHandle, byte[] LastEncryptedPart, ref int LastEncryptedPartLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_EncryptInit(int p0, ref MechanismStruct p1, int p2);
+ internal delegate int FuncC_EncryptInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_EncryptUpdate(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_EncryptUpdate(int SessionHandle, byte[] Data, int DataLen, byte[] EncryptedData, ref int EncryptedDataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_Finalize(IntPtr p0);
+ internal delegate int FuncC_Finalize(IntPtr Reserved);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_FindObjectsFinal(int p0);
+ internal delegate int FuncC_FindObjectsFinal(int SessionHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_FindObjects(int p0, int[] p1, int p2, ref int p3);
+ internal delegate int FuncC_FindObjects(int SessionHandle, int[] ObjectHandleList, int MaxObject, ref int ObjectCount);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_FindObjectsInit(int p0, AttributeStruct[] p1, int p2);
+ internal delegate int FuncC_FindObjectsInit(int SessionHandle, AttributeStruct[] Template, int Count);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GenerateKey(int p0, ref MechanismStruct p1, AttributeStruct[] p2, int p3, ref int p4);
+ internal delegate int FuncC_GenerateKey(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] Template, int Count, ref int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GenerateKeyPair(int p0, ref MechanismStruct p1, AttributeStruct[] p2, int p3, AttributeStruct[] p4, int p5, ref int p6, ref int p7);
+ internal delegate int FuncC_GenerateKeyPair(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] PublicTemplate, int PubTempletCount, AttributeStruct[] PrivateTemplate, int PrivTempletCount, ref int Public, ref int Private);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GenerateRandom(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_GenerateRandom(int SessionHandle, byte[] RandomNum, int Num);
  /// <summary>
  /// [In][Out] makes attribute entries filled by the module copy back into the managed array.
  /// </summary>
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GetAttributeValue(int p0, int p1, [In] [Out] AttributeStruct[] p2, int p3);
+ internal delegate int FuncC_GetAttributeValue(int SessionHandle, int ObjectHandle, [In] [Out] AttributeStruct[] Template, int Count);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GetFunctionStatus(int p0);
+ internal delegate int FuncC_GetFunctionStatus(int SessionHandle);
  /// <summary>
  /// The table pointer comes back through the out parameter. It stays valid only while the module is
  /// loaded.
  /// </summary>
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GetFunctionList(out IntPtr p0);
+ internal delegate int FuncC_GetFunctionList(out IntPtr ListPointer);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetFunctionListFunction(ref InfoStruct p0);
+ internal delegate int FuncC_GetInfo(ref InfoStruct Info);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetSlotInfoFunction(int p0, int p1, ref MechanismInfoStruct p2);
+ internal delegate int FuncC_GetMechanismInfo(int SlotID, int Type, ref MechanismInfoStruct MechanismInfo);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetTokenInfoFunction(int p0, int[] p1, ref int p2);
+ internal delegate int FuncC_GetMechanismList(int SlotID, int[] MechanismList, ref int Count);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SetPinFunction(int p0, int p1, ref int p2);
+ internal delegate int FuncC_GetObjectSize(int SessionHandle, int ObjectHandle, ref int ObjectSize);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SeedRandomFunction(int p0, byte[] p1, ref int p2);
+ internal delegate int FuncC_GetOperationState(int SessionHandle, byte[] OperationState, ref int OperationLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetMechanismInfoFunction(int p0, ref SlotInfoStruct p1);
+ internal delegate int FuncC_GetSlotInfo(int SlotID, ref SlotInfoStruct SlotInfo);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetAttributeSizeFunction(int p0, ref SessionInfoStruct p1);
+ internal delegate int FuncC_GetSessionInfo(int SessionHandle, ref SessionInfoStruct SessionInfo);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int InitializeFunction(bool p0, int[] p1, ref int p2);
+ internal delegate int FuncC_GetSlotList(bool TokenPresent, int[] SlotList, ref int Count);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetMechanismListFunction(int p0, ref TokenInfoStruct p1);
+ internal delegate int FuncC_GetTokenInfo(int SlotID, ref TokenInfoStruct TokenInfo);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetInfoFunction(InitializeArgs p0);
+ internal delegate int FuncC_Initialize(InitializeArgs args);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GenerateRandomFunction(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_InitPIN(int SessionHandle, byte[] Pin, int PinLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SignInitFunction(int p0, byte[] p1, int p2, byte[] p3);
+ internal delegate int FuncC_InitToken(int SlotID, byte[] Pin, int PinLen, byte[] Label);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetFunctionStatusFunction(int p0);
+ internal delegate int FuncC_Logout(int SessionHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SetOperationStateFunction(int p0, int p1, byte[] p2, int p3);
+ internal delegate int FuncC_Login(int SessionHandle, int UserType, byte[] Pin, int PinLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int CreateObjectFunction(int p0, int p1, IntPtr p2, IntPtr p3, ref int p4);
+ internal delegate int FuncC_OpenSession(int SlotID, int Flags, IntPtr Application, IntPtr Notify, ref int SessionHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int VerifyFinalFunction(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_SeedRandom(int SessionHandle, byte[] Seed, int SeedLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetObjectSizeFunction(int p0, int p1, AttributeStruct[] p2, int p3);
+ internal delegate int FuncC_SetAttributeValue(int SessionHandle, int ObjectHandle, AttributeStruct[] Template, int Count);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GenerateKeyPairFunction(int p0, byte[] p1, int p2, int p3, int p4);
+ internal delegate int FuncC_SetOperationState(int SessionHandle, byte[] OperationState, int OperationLen, int EncryptionKeyHandle, int AuthenticationKeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DecryptFunction(int p0, byte[] p1, int p2, byte[] p3, int p4);
+ internal delegate int FuncC_SetPIN(int SessionHandle, byte[] OldPin, int OldLen, byte[] NewPin, int NewLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int EncryptFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_SignEncryptUpdate(int SessionHandle, byte[] Data, int DataLen, byte[] EncryptedData, ref int EncryptedDataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SignRecoverFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_Sign(int SessionHandle, byte[] Data, int DataLen, byte[] Signature, ref int SignatureLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DigestFinalFunction(int p0, byte[] p1, ref int p2);
+ internal delegate int FuncC_SignFinal(int SessionHandle, byte[] Signature, ref int SignatureLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int GetSlotSessionFunction(int p0, ref MechanismStruct p1, int p2);
+ internal delegate int FuncC_SignInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int CopyObjectFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_SignRecover(int SessionHandle, byte[] Data, int DataLen, byte[] Signature, ref int SignatureLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int InitPinFunction(int p0, ref MechanismStruct p1, int p2);
+ internal delegate int FuncC_SignRecoverInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DecryptFinalFunction(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_SignUpdate(int SessionHandle, byte[] Data, int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int VerifyInitFunction(int p0, byte[] p1, int p2, byte[] p3, int p4);
+ internal delegate int FuncC_Verify(int SessionHandle, byte[] Data, int DataLen, byte[] Signature, int SignatureLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FindObjectsBatchFunction(int p0, ref MechanismStruct p1, int p2, byte[] p3, int p4, AttributeStruct[] p5, int p6, ref int p7);
+ internal delegate int FuncC_UnwrapKey(int SessionHandle, ref MechanismStruct Mechanism, int UnwrappingKeyHandle, byte[] WrappedKey, int WrappedKeyLen, AttributeStruct[] Template, int Count, ref int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int EncryptInitFunction(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_VerifyFinal(int SessionHandle, byte[] Signature, int SignatureLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SessionLoginFunction(int p0, ref MechanismStruct p1, int p2);
+ internal delegate int FuncC_VerifyInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int VerifyRecoverFunction(int p0, byte[] p1, int p2, byte[] p3, ref int p4);
+ internal delegate int FuncC_VerifyRecover(int SessionHandle, byte[] Signature, int SignatureLen, byte[] Data, ref int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int WrapKeyFunction(int p0, ref MechanismStruct p1, int p2);
+ internal delegate int FuncC_VerifyRecoverInit(int SessionHandle, ref MechanismStruct Mechanism, int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DigestInitFunction(int p0, byte[] p1, int p2);
+ internal delegate int FuncC_VerifyUpdate(int SessionHandle, byte[] Data, int DataLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int DeriveKeyFunction(int p0, ref MechanismStruct p1, int p2, int p3, byte[] p4, ref int p5);
+ internal delegate int FuncC_WrapKey(int SessionHandle, ref MechanismStruct Mechanism, int WrappingKeyHandle, int KeyHandle, byte[] WrappedKey, ref int WrappedKeyLen);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int SeedSessionFunction(int p0, ref int p1, IntPtr p2);
+ internal delegate int FuncC_WaitForSlotEvent(int Flags, ref int SlotID, IntPtr Reserved);
 }
