@@ -372,23 +372,21 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
     {
         return mTL.C_Logout(session);
     }
-    public override int C_CreateObject(int session, ICollection attrMarsh, out int objectID)
+    public override int C_CreateObject(int session, ICollection attributes, out int objectID)
     {
         int status;
-        AttributeStruct[] attributes = new AttributeStruct[attrMarsh.Count];
+        AttributeStruct[] attrMarsh = new AttributeStruct[attributes.Count];
 
         objectID = 0;
-        if (attrMarsh.Count == 0)
+        if (attributes.Count == 0)
         {
             return CKR_TEMPLATE_INCOMPLETE;
         }
 
-        CopyAttributes(attrMarsh, attributes);
+        CopyAttributes(attributes, attrMarsh);
 
-        int _objectID = 0;
-        status = mTL.C_CreateObject(session, attributes, attrMarsh.Count, ref _objectID);
-        objectID = _objectID;
-        FreeAttributes(attributes);
+        status = mTL.C_CreateObject(session, attrMarsh, attributes.Count, ref objectID);
+        FreeAttributes(attrMarsh);
 
 
         return status;
@@ -413,9 +411,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
         attrMarsh = new AttributeStruct[attributes.Count];
         CopyAttributes(attributes, attrMarsh);
 
-        int _destObject = 0;
-        status = mTL.C_CopyObject(session, srcObject, attrMarsh, attributes.Count, ref _destObject);
-        destObject = _destObject;
+        status = mTL.C_CopyObject(session, srcObject, attrMarsh, attributes.Count, ref destObject);
 
         FreeAttributes(attrMarsh);
 
@@ -440,16 +436,16 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
     public override int C_FindObjects(int session, int maxObjectCount, List<int> objects)
     {
         int[] objectsM;
-        int Count = 0;
+        int count = 0;
         int status;
 
         objectsM = new int[maxObjectCount];
-        status = mTL.C_FindObjects(session, objectsM, maxObjectCount, ref Count);
+        status = mTL.C_FindObjects(session, objectsM, maxObjectCount, ref count);
         if (status != 0)
         {
             return status;
         }
-        for (int i = 0; i < Count; i++)
+        for (int i = 0; i < count; i++)
         {
             objects.Add(objectsM[i]);
         }
@@ -521,11 +517,8 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
         {
             if ((int)attrMarsh[i].ulValueLen > 0)
             {
-                byte[] sValue = new byte[(int)attrMarsh[i].ulValueLen];
-                byte[] sValueM = NativeMemory.Read(attrMarsh[i].pValue, sValue.Length);
-                Array.Copy(sValueM, sValue, sValue.Length);
+                attr.AttributeValue = NativeMemory.Read(attrMarsh[i].pValue, (int)attrMarsh[i].ulValueLen);
                 NativeMemory.Free(ref attrMarsh[i].pValue);
-                attr.AttributeValue = sValue;
             }
             i++;
         }
@@ -1136,9 +1129,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
         temp = MarshalParameter(mechanism.Parameter, ref mecBits);
 
-        int lkey = 0;
-        int status = mTL.C_UnwrapKey(session, ref mecBits, unwrappingKey, ToByteArray(wrappedKey), wrappedKey.Count, attrMarsh, templ.Count, ref lkey);
-        key = lkey;
+        int status = mTL.C_UnwrapKey(session, ref mecBits, unwrappingKey, ToByteArray(wrappedKey), wrappedKey.Count, attrMarsh, templ.Count, ref key);
 
         FreeAttributes(attrMarsh);
         FreeParameter(temp);
@@ -1172,9 +1163,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
         temp = MarshalParameter(mechanism.Parameter, ref mecBits);
 
-        int lkey = 0;
-        int status = mTL.C_DeriveKey(session, ref mecBits, baseKey, attrMarsh, templ.Count, ref lkey);
-        key = lkey;
+        int status = mTL.C_DeriveKey(session, ref mecBits, baseKey, attrMarsh, templ.Count, ref key);
 
         FreeParameter(temp);
         FreeAttributes(attrMarsh);
@@ -1204,9 +1193,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
         temp = MarshalParameter(mechanism.Parameter, ref mecBits);
 
-        int lkey = 0;
-        int status = mTL.C_GenerateKey(session, ref mecBits, attrMarsh, templ.Count, ref lkey);
-        key = lkey;
+        int status = mTL.C_GenerateKey(session, ref mecBits, attrMarsh, templ.Count, ref key);
 
         FreeAttributes(attrMarsh);
         FreeParameter(temp);
@@ -1223,12 +1210,12 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
             return CKR_TEMPLATE_INCOMPLETE;
         }
 
-        AttributeStruct[] pubMarsh = new AttributeStruct[privTemplate.Count];
-        AttributeStruct[] privMarsh = new AttributeStruct[pubTemplate.Count];
+        AttributeStruct[] privMarsh = new AttributeStruct[privTemplate.Count];
+        AttributeStruct[] pubMarsh = new AttributeStruct[pubTemplate.Count];
 
-        CopyAttributes(pubTemplate, privMarsh);
+        CopyAttributes(pubTemplate, pubMarsh);
 
-        CopyAttributes(privTemplate, pubMarsh);
+        CopyAttributes(privTemplate, privMarsh);
 
         MechanismStruct mecBits = new MechanismStruct();
         mecBits.mechanism = (uint)mechanism.MechanismType;
@@ -1237,16 +1224,11 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
 
         IntPtr temp = MarshalParameter(mechanism.Parameter, ref mecBits);
 
-        int pubkey = 0;
-        int privkey = 0;
-
-        int status = mTL.C_GenerateKeyPair(session, ref mecBits, privMarsh, pubTemplate.Count, pubMarsh, privTemplate.Count, ref pubkey, ref privkey);
-        privKey = privkey;
-        pubKey = pubkey;
+        int status = mTL.C_GenerateKeyPair(session, ref mecBits, pubMarsh, pubTemplate.Count, privMarsh, privTemplate.Count, ref pubKey, ref privKey);
 
         FreeParameter(temp);
-        FreeAttributes(privMarsh);
         FreeAttributes(pubMarsh);
+        FreeAttributes(privMarsh);
 
         return status;
     }
@@ -1292,7 +1274,7 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
     public override int C_GetOperationState(int session, IList<byte> operationState)
     {
         int length = 1024;
-        byte[] opStateM = new byte[1024];
+        byte[] opStateM = new byte[length];
 
         int status = mTL.C_GetOperationState(session, opStateM, ref length);
         if (status == 0)
@@ -1350,15 +1332,15 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
         {
             int i = 0;
             int length;
-            foreach (ObjectAttribute key in list)
+            foreach (ObjectAttribute attr in list)
             {
-                length = key.RawValue.Length;
+                length = attr.RawValue.Length;
 
-                marshNet[i].type = (uint)key.AttributeType;
+                marshNet[i].type = (uint)attr.AttributeType;
                 marshNet[i].ulValueLen = (uint)length;
 
-                marshNet[i].pValue = NativeMemory.Allocate((int)marshNet[i].ulValueLen);
-                NativeMemory.Write(marshNet[i].pValue, key.RawValue);
+                marshNet[i].pValue = NativeMemory.Allocate(length);
+                NativeMemory.Write(marshNet[i].pValue, attr.RawValue);
                 i++;
             }
         }
@@ -1371,12 +1353,12 @@ internal sealed class CryptokiAdapter : INCryptokiMngd
         }
     }
 
-    internal byte[] ToByteArray(IList<byte> temp)
+    internal byte[] ToByteArray(IList<byte> list)
     {
-        byte[] errCode = new byte[temp.Count];
-        temp.CopyTo(errCode, 0);
+        byte[] bytes = new byte[list.Count];
+        list.CopyTo(bytes, 0);
 
-        return errCode;
+        return bytes;
     }
 
     private int GetDictionary(string s)

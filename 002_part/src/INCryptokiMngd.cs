@@ -31,7 +31,7 @@ namespace Cryptware.NCryptoki
         public abstract int C_Login(int session, int userType, IList<byte> pin);
         public abstract int C_Login(int session, int userType, string pin);
         public abstract int C_Logout(int session);
-        public abstract int C_CreateObject(int session, ICollection attrMarsh, out int objectID);
+        public abstract int C_CreateObject(int session, ICollection attributes, out int objectID);
         public abstract int C_DestroyObject(int session, int objectID);
         public abstract int C_CopyObject(int session, int srcObject, ICollection attributes, out int destObject);
         public abstract int C_FindObjectsInit(int session, ICollection templ);
