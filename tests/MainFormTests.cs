@@ -180,7 +180,7 @@ namespace Tests
             window = Window.Open();
             window.Click("listCertificatesButton");
             Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.CertificateFile),
-                Dialogs.Fill("valueTextBox", "01", "nameTextBox", "imported", "enableCheckBox", "false", "verboseCheckBox", "true"),
+                Dialogs.Fill("idTextBox", "01", "nameTextBox", "imported", "privateCheckBox", "false", "modifiableCheckBox", "true"),
                 Dialogs.Press("OK"));
             window.Click("saveObjectButton");
             Dialogs.AssertAnswered();
@@ -199,8 +199,8 @@ namespace Tests
             window = Window.Open();
             window.Login(TestEnvironment.UserPin);
             window.Click("listKeysButton");
-            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.PfxFile), Dialogs.Fill("noteTextBox", TestEnvironment.PfxPassword),
-                Dialogs.Fill("valueTextBox", "01", "nameTextBox", "pair", "enableCheckBox", "true", "verboseCheckBox", "true"),
+            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.PfxFile), Dialogs.Fill("passwordTextBox", TestEnvironment.PfxPassword),
+                Dialogs.Fill("idTextBox", "01", "nameTextBox", "pair", "privateCheckBox", "true", "modifiableCheckBox", "true"),
                 Dialogs.Press("OK"));
             window.Click("saveObjectButton");
             Dialogs.AssertAnswered();
@@ -215,14 +215,14 @@ namespace Tests
         {
             window = Window.Open();
             window.Click("listKeysButton");
-            Action<Form> options = Dialogs.Fill("valueTextBox", "01", "nameTextBox", "pair", "enableCheckBox", "true", "verboseCheckBox", "true");
-            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.PfxFile), Dialogs.Fill("noteTextBox", TestEnvironment.PfxPassword), options, Dialogs.Press("No"));
+            Action<Form> options = Dialogs.Fill("idTextBox", "01", "nameTextBox", "pair", "privateCheckBox", "true", "modifiableCheckBox", "true");
+            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.PfxFile), Dialogs.Fill("passwordTextBox", TestEnvironment.PfxPassword), options, Dialogs.Press("No"));
             window.Click("saveObjectButton");
             Dialogs.AssertAnswered();
             Assert.AreEqual(PrivateQuestionCaption, Dialogs.Seen[3]);
             Assert.AreEqual(0, window.Table.Items.Count);
 
-            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.PfxFile), Dialogs.Fill("noteTextBox", TestEnvironment.PfxPassword), options,
+            Dialogs.Expect(Dialogs.ChooseFile(TestEnvironment.PfxFile), Dialogs.Fill("passwordTextBox", TestEnvironment.PfxPassword), options,
                 Dialogs.Press("Yes"), Dialogs.Press("OK"));
             window.Click("saveObjectButton");
             Dialogs.AssertAnswered();
@@ -239,7 +239,7 @@ namespace Tests
             window = Window.Open();
             window.Click("listDataButton");
             Dialogs.Expect(Dialogs.ChooseFile(file),
-                Dialogs.Fill("hostTextBox", "label", "portTextBox", "application", "secureCheckBox", "false", "autoStartCheckBox", "true"),
+                Dialogs.Fill("nameTextBox", "label", "applicationTextBox", "application", "privateCheckBox", "false", "modifiableCheckBox", "true"),
                 Dialogs.Press("OK"));
             window.Click("saveObjectButton");
             Dialogs.AssertAnswered();
@@ -346,7 +346,7 @@ namespace Tests
         public void ChangePinTakesTheCurrentOne()
         {
             window = Window.Open();
-            Dialogs.Expect(Dialogs.Fill("primaryTextBox", "5678", "secondaryTextBox", TestEnvironment.UserPin), Dialogs.Press("OK"));
+            Dialogs.Expect(Dialogs.Fill("newPinTextBox", "5678", "currentPinTextBox", TestEnvironment.UserPin), Dialogs.Press("OK"));
             window.Click("setPINToolStripMenu");
             Dialogs.AssertAnswered();
             Assert.AreEqual(InfoCaption, Dialogs.Seen[1]);
@@ -358,7 +358,7 @@ namespace Tests
         {
             window = Window.Open();
             window.Login(TestEnvironment.UserPin);
-            Dialogs.Expect(Dialogs.Fill("leftTextBox", "2468", "rightTextBox", TestEnvironment.SoPin), Dialogs.Press("OK"));
+            Dialogs.Expect(Dialogs.Fill("newPinTextBox", "2468", "soPinTextBox", TestEnvironment.SoPin), Dialogs.Press("OK"));
             window.Click("resetPINToolStripMenu");
             Dialogs.AssertAnswered();
             Assert.AreEqual(InfoCaption, Dialogs.Seen[1]);
@@ -388,7 +388,7 @@ namespace Tests
         public void RefreshReloadsTheSlots()
         {
             window = Window.Open();
-            Thread monitor = window.Get<Thread>("testThread");
+            Thread monitor = window.Get<Thread>("monitorThread");
             Button refresh = window.Get<Button>("refreshButton");
             Assert.AreEqual(FlatStyle.Flat, refresh.FlatStyle);
             MethodInfo raise = typeof(Control).GetMethod("OnMouseEnter", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -401,7 +401,7 @@ namespace Tests
             window.Click("refreshButton");
             Dialogs.AssertAnswered();
             Assert.AreEqual(2, window.Get<ComboBox>("slotComboBox").Items.Count);
-            Assert.AreNotSame(monitor, window.Get<Thread>("testThread"));
+            Assert.AreNotSame(monitor, window.Get<Thread>("monitorThread"));
             Window.WaitFor(() => !monitor.IsAlive);
         }
 
@@ -430,10 +430,10 @@ namespace Tests
         {
             window = Window.Open();
             Assert.IsNotNull(Session);
-            Thread monitor = window.Get<Thread>("testThread");
+            Thread monitor = window.Get<Thread>("monitorThread");
             File.WriteAllText(TestEnvironment.RemovedFile, "");
             // The slots are read again, and a new monitoring thread waits.
-            Window.WaitFor(() => window.Status == TokenRemovedStatus && window.Get<Thread>("testThread") != monitor);
+            Window.WaitFor(() => window.Status == TokenRemovedStatus && window.Get<Thread>("monitorThread") != monitor);
             Assert.IsFalse(window.Get<Button>("loginButton").Enabled);
             Assert.IsNull(Session);
 
@@ -457,13 +457,13 @@ namespace Tests
             Dialogs.AssertAnswered();
             CollectionAssert.AreEqual(new[] { "About", "Set PIN", "Reset PIN" }, Dialogs.Seen);
 
-            Thread monitor = window.Get<Thread>("testThread");
+            Thread monitor = window.Get<Thread>("monitorThread");
             window.Click("reinitializeToolStripMenu");
             Assert.IsTrue(window.Form.Enabled);
             Assert.AreEqual(2, window.Get<ComboBox>("slotComboBox").Items.Count);
-            Assert.AreNotSame(monitor, window.Get<Thread>("testThread"), "the slots are read again");
+            Assert.AreNotSame(monitor, window.Get<Thread>("monitorThread"), "the slots are read again");
             Window.WaitFor(() => !monitor.IsAlive);
-            Assert.IsTrue(window.Get<Thread>("testThread").IsAlive);
+            Assert.IsTrue(window.Get<Thread>("monitorThread").IsAlive);
 
             string config = Environment.GetEnvironmentVariable("SOFTHSM2_CONF");
             File.Move(config, config + ".away");
@@ -494,7 +494,7 @@ namespace Tests
         public void ExitEndsTheProgram()
         {
             window = Window.Open();
-            Thread monitor = window.Get<Thread>("testThread");
+            Thread monitor = window.Get<Thread>("monitorThread");
             window.Click("exitToolStripMenu");
             Assert.IsTrue(window.Form.IsDisposed);
             Assert.IsFalse(monitor.IsAlive);
@@ -505,7 +505,7 @@ namespace Tests
         public void ClosingTheWindowEndsTheMonitor()
         {
             window = Window.Open();
-            Thread monitor = window.Get<Thread>("testThread");
+            Thread monitor = window.Get<Thread>("monitorThread");
             window.Dispose();
             window = null;
             Window.WaitFor(() => !monitor.IsAlive);

@@ -1,7 +1,7 @@
 /// <summary>
-/// Dialog giving the attributes of an imported data object. MainForm writes hostTextBox to
-/// CKA_LABEL, portTextBox to CKA_APPLICATION, secureCheckBox to CKA_PRIVATE and
-/// autoStartCheckBox to CKA_MODIFIABLE.
+/// Dialog giving the attributes of an imported data object. MainForm writes nameTextBox to
+/// CKA_LABEL, applicationTextBox to CKA_APPLICATION, privateCheckBox to CKA_PRIVATE and
+/// modifiableCheckBox to CKA_MODIFIABLE.
 /// </summary>
 public sealed class ChoiceForm : System.Windows.Forms.Form
 {
@@ -20,63 +20,63 @@ public sealed class ChoiceForm : System.Windows.Forms.Form
     /// </summary>
     private void InitializeComponent()
     {
-        this.hostLabel = new System.Windows.Forms.Label();
-        this.hostTextBox = new System.Windows.Forms.TextBox();
-        this.portLabel = new System.Windows.Forms.Label();
-        this.portTextBox = new System.Windows.Forms.TextBox();
-        this.secureCheckBox = new System.Windows.Forms.CheckBox();
-        this.autoStartCheckBox = new System.Windows.Forms.CheckBox();
+        this.nameLabel = new System.Windows.Forms.Label();
+        this.nameTextBox = new System.Windows.Forms.TextBox();
+        this.applicationLabel = new System.Windows.Forms.Label();
+        this.applicationTextBox = new System.Windows.Forms.TextBox();
+        this.privateCheckBox = new System.Windows.Forms.CheckBox();
+        this.modifiableCheckBox = new System.Windows.Forms.CheckBox();
         this.okButton = new System.Windows.Forms.Button();
         this.cancelButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
         // 
-        // hostLabel
+        // nameLabel
         // 
-        this.hostLabel.Location = new System.Drawing.Point(12, 18);
-        this.hostLabel.Name = "hostLabel";
-        this.hostLabel.Size = new System.Drawing.Size(112, 17);
-        this.hostLabel.TabIndex = 0;
-        this.hostLabel.Text = "Label:";
+        this.nameLabel.Location = new System.Drawing.Point(12, 18);
+        this.nameLabel.Name = "nameLabel";
+        this.nameLabel.Size = new System.Drawing.Size(112, 17);
+        this.nameLabel.TabIndex = 0;
+        this.nameLabel.Text = "Label:";
         // 
-        // hostTextBox
+        // nameTextBox
         // 
-        this.hostTextBox.Location = new System.Drawing.Point(130, 15);
-        this.hostTextBox.Name = "hostTextBox";
-        this.hostTextBox.Size = new System.Drawing.Size(232, 21);
-        this.hostTextBox.TabIndex = 1;
+        this.nameTextBox.Location = new System.Drawing.Point(130, 15);
+        this.nameTextBox.Name = "nameTextBox";
+        this.nameTextBox.Size = new System.Drawing.Size(232, 21);
+        this.nameTextBox.TabIndex = 1;
         // 
-        // portLabel
+        // applicationLabel
         // 
-        this.portLabel.Location = new System.Drawing.Point(12, 48);
-        this.portLabel.Name = "portLabel";
-        this.portLabel.Size = new System.Drawing.Size(112, 17);
-        this.portLabel.TabIndex = 2;
-        this.portLabel.Text = "Application:";
+        this.applicationLabel.Location = new System.Drawing.Point(12, 48);
+        this.applicationLabel.Name = "applicationLabel";
+        this.applicationLabel.Size = new System.Drawing.Size(112, 17);
+        this.applicationLabel.TabIndex = 2;
+        this.applicationLabel.Text = "Application:";
         // 
-        // portTextBox
+        // applicationTextBox
         // 
-        this.portTextBox.Location = new System.Drawing.Point(130, 45);
-        this.portTextBox.Name = "portTextBox";
-        this.portTextBox.Size = new System.Drawing.Size(232, 21);
-        this.portTextBox.TabIndex = 3;
+        this.applicationTextBox.Location = new System.Drawing.Point(130, 45);
+        this.applicationTextBox.Name = "applicationTextBox";
+        this.applicationTextBox.Size = new System.Drawing.Size(232, 21);
+        this.applicationTextBox.TabIndex = 3;
         // 
-        // secureCheckBox
+        // privateCheckBox
         // 
-        this.secureCheckBox.Location = new System.Drawing.Point(130, 75);
-        this.secureCheckBox.Name = "secureCheckBox";
-        this.secureCheckBox.Size = new System.Drawing.Size(232, 20);
-        this.secureCheckBox.TabIndex = 4;
-        this.secureCheckBox.Text = "Private";
-        this.secureCheckBox.UseVisualStyleBackColor = true;
+        this.privateCheckBox.Location = new System.Drawing.Point(130, 75);
+        this.privateCheckBox.Name = "privateCheckBox";
+        this.privateCheckBox.Size = new System.Drawing.Size(232, 20);
+        this.privateCheckBox.TabIndex = 4;
+        this.privateCheckBox.Text = "Private";
+        this.privateCheckBox.UseVisualStyleBackColor = true;
         // 
-        // autoStartCheckBox
+        // modifiableCheckBox
         // 
-        this.autoStartCheckBox.Location = new System.Drawing.Point(130, 101);
-        this.autoStartCheckBox.Name = "autoStartCheckBox";
-        this.autoStartCheckBox.Size = new System.Drawing.Size(232, 20);
-        this.autoStartCheckBox.TabIndex = 5;
-        this.autoStartCheckBox.Text = "Modifiable";
-        this.autoStartCheckBox.UseVisualStyleBackColor = true;
+        this.modifiableCheckBox.Location = new System.Drawing.Point(130, 101);
+        this.modifiableCheckBox.Name = "modifiableCheckBox";
+        this.modifiableCheckBox.Size = new System.Drawing.Size(232, 20);
+        this.modifiableCheckBox.TabIndex = 5;
+        this.modifiableCheckBox.Text = "Modifiable";
+        this.modifiableCheckBox.UseVisualStyleBackColor = true;
         // 
         // okButton
         // 
@@ -105,12 +105,12 @@ public sealed class ChoiceForm : System.Windows.Forms.Form
         this.ClientSize = new System.Drawing.Size(374, 174);
         this.Controls.Add(this.cancelButton);
         this.Controls.Add(this.okButton);
-        this.Controls.Add(this.autoStartCheckBox);
-        this.Controls.Add(this.secureCheckBox);
-        this.Controls.Add(this.portTextBox);
-        this.Controls.Add(this.portLabel);
-        this.Controls.Add(this.hostTextBox);
-        this.Controls.Add(this.hostLabel);
+        this.Controls.Add(this.modifiableCheckBox);
+        this.Controls.Add(this.privateCheckBox);
+        this.Controls.Add(this.applicationTextBox);
+        this.Controls.Add(this.applicationLabel);
+        this.Controls.Add(this.nameTextBox);
+        this.Controls.Add(this.nameLabel);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
@@ -124,12 +124,12 @@ public sealed class ChoiceForm : System.Windows.Forms.Form
 
     #endregion
 
-    private System.Windows.Forms.Label hostLabel;
-    internal System.Windows.Forms.TextBox hostTextBox;
-    private System.Windows.Forms.Label portLabel;
-    internal System.Windows.Forms.TextBox portTextBox;
-    internal System.Windows.Forms.CheckBox secureCheckBox;
-    internal System.Windows.Forms.CheckBox autoStartCheckBox;
+    private System.Windows.Forms.Label nameLabel;
+    internal System.Windows.Forms.TextBox nameTextBox;
+    private System.Windows.Forms.Label applicationLabel;
+    internal System.Windows.Forms.TextBox applicationTextBox;
+    internal System.Windows.Forms.CheckBox privateCheckBox;
+    internal System.Windows.Forms.CheckBox modifiableCheckBox;
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
 }

@@ -1,6 +1,6 @@
 /// <summary>
-/// Dialog that resets the user PIN. MainForm logs in as security officer with rightTextBox
-/// (the SO PIN) and sets leftTextBox (the new user PIN) with Session.InitPIN.
+/// Dialog that resets the user PIN. MainForm logs in as security officer with soPinTextBox
+/// (the SO PIN) and sets newPinTextBox (the new user PIN) with Session.InitPIN.
 /// </summary>
 public sealed class ComparisonForm : System.Windows.Forms.Form
 {
@@ -19,45 +19,45 @@ public sealed class ComparisonForm : System.Windows.Forms.Form
     /// </summary>
     private void InitializeComponent()
     {
-        this.rightLabel = new System.Windows.Forms.Label();
-        this.rightTextBox = new System.Windows.Forms.TextBox();
-        this.leftLabel = new System.Windows.Forms.Label();
-        this.leftTextBox = new System.Windows.Forms.TextBox();
+        this.soPinLabel = new System.Windows.Forms.Label();
+        this.soPinTextBox = new System.Windows.Forms.TextBox();
+        this.newPinLabel = new System.Windows.Forms.Label();
+        this.newPinTextBox = new System.Windows.Forms.TextBox();
         this.okButton = new System.Windows.Forms.Button();
         this.cancelButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
         // 
-        // rightLabel
+        // soPinLabel
         // 
-        this.rightLabel.Location = new System.Drawing.Point(12, 18);
-        this.rightLabel.Name = "rightLabel";
-        this.rightLabel.Size = new System.Drawing.Size(112, 17);
-        this.rightLabel.TabIndex = 0;
-        this.rightLabel.Text = "SO PIN:";
+        this.soPinLabel.Location = new System.Drawing.Point(12, 18);
+        this.soPinLabel.Name = "soPinLabel";
+        this.soPinLabel.Size = new System.Drawing.Size(112, 17);
+        this.soPinLabel.TabIndex = 0;
+        this.soPinLabel.Text = "SO PIN:";
         // 
-        // rightTextBox
+        // soPinTextBox
         // 
-        this.rightTextBox.Location = new System.Drawing.Point(130, 15);
-        this.rightTextBox.Name = "rightTextBox";
-        this.rightTextBox.Size = new System.Drawing.Size(232, 21);
-        this.rightTextBox.TabIndex = 1;
-        this.rightTextBox.UseSystemPasswordChar = true;
+        this.soPinTextBox.Location = new System.Drawing.Point(130, 15);
+        this.soPinTextBox.Name = "soPinTextBox";
+        this.soPinTextBox.Size = new System.Drawing.Size(232, 21);
+        this.soPinTextBox.TabIndex = 1;
+        this.soPinTextBox.UseSystemPasswordChar = true;
         // 
-        // leftLabel
+        // newPinLabel
         // 
-        this.leftLabel.Location = new System.Drawing.Point(12, 48);
-        this.leftLabel.Name = "leftLabel";
-        this.leftLabel.Size = new System.Drawing.Size(112, 17);
-        this.leftLabel.TabIndex = 2;
-        this.leftLabel.Text = "New user PIN:";
+        this.newPinLabel.Location = new System.Drawing.Point(12, 48);
+        this.newPinLabel.Name = "newPinLabel";
+        this.newPinLabel.Size = new System.Drawing.Size(112, 17);
+        this.newPinLabel.TabIndex = 2;
+        this.newPinLabel.Text = "New user PIN:";
         // 
-        // leftTextBox
+        // newPinTextBox
         // 
-        this.leftTextBox.Location = new System.Drawing.Point(130, 45);
-        this.leftTextBox.Name = "leftTextBox";
-        this.leftTextBox.Size = new System.Drawing.Size(232, 21);
-        this.leftTextBox.TabIndex = 3;
-        this.leftTextBox.UseSystemPasswordChar = true;
+        this.newPinTextBox.Location = new System.Drawing.Point(130, 45);
+        this.newPinTextBox.Name = "newPinTextBox";
+        this.newPinTextBox.Size = new System.Drawing.Size(232, 21);
+        this.newPinTextBox.TabIndex = 3;
+        this.newPinTextBox.UseSystemPasswordChar = true;
         // 
         // okButton
         // 
@@ -86,10 +86,10 @@ public sealed class ComparisonForm : System.Windows.Forms.Form
         this.ClientSize = new System.Drawing.Size(374, 122);
         this.Controls.Add(this.cancelButton);
         this.Controls.Add(this.okButton);
-        this.Controls.Add(this.leftTextBox);
-        this.Controls.Add(this.leftLabel);
-        this.Controls.Add(this.rightTextBox);
-        this.Controls.Add(this.rightLabel);
+        this.Controls.Add(this.newPinTextBox);
+        this.Controls.Add(this.newPinLabel);
+        this.Controls.Add(this.soPinTextBox);
+        this.Controls.Add(this.soPinLabel);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
@@ -103,10 +103,10 @@ public sealed class ComparisonForm : System.Windows.Forms.Form
 
     #endregion
 
-    private System.Windows.Forms.Label rightLabel;
-    internal System.Windows.Forms.TextBox rightTextBox;
-    private System.Windows.Forms.Label leftLabel;
-    internal System.Windows.Forms.TextBox leftTextBox;
+    private System.Windows.Forms.Label soPinLabel;
+    internal System.Windows.Forms.TextBox soPinTextBox;
+    private System.Windows.Forms.Label newPinLabel;
+    internal System.Windows.Forms.TextBox newPinTextBox;
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
 }

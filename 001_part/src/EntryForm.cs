@@ -1,6 +1,6 @@
 /// <summary>
-/// Dialog that changes the user PIN. MainForm passes secondaryTextBox (the current PIN) and
-/// primaryTextBox (the new PIN) to Session.SetPIN.
+/// Dialog that changes the user PIN. MainForm passes currentPinTextBox (the current PIN) and
+/// newPinTextBox (the new PIN) to Session.SetPIN.
 /// </summary>
 public sealed class EntryForm : System.Windows.Forms.Form
 {
@@ -19,45 +19,45 @@ public sealed class EntryForm : System.Windows.Forms.Form
     /// </summary>
     private void InitializeComponent()
     {
-        this.secondaryLabel = new System.Windows.Forms.Label();
-        this.secondaryTextBox = new System.Windows.Forms.TextBox();
-        this.primaryLabel = new System.Windows.Forms.Label();
-        this.primaryTextBox = new System.Windows.Forms.TextBox();
+        this.currentPinLabel = new System.Windows.Forms.Label();
+        this.currentPinTextBox = new System.Windows.Forms.TextBox();
+        this.newPinLabel = new System.Windows.Forms.Label();
+        this.newPinTextBox = new System.Windows.Forms.TextBox();
         this.okButton = new System.Windows.Forms.Button();
         this.cancelButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
         // 
-        // secondaryLabel
+        // currentPinLabel
         // 
-        this.secondaryLabel.Location = new System.Drawing.Point(12, 18);
-        this.secondaryLabel.Name = "secondaryLabel";
-        this.secondaryLabel.Size = new System.Drawing.Size(112, 17);
-        this.secondaryLabel.TabIndex = 0;
-        this.secondaryLabel.Text = "Current PIN:";
+        this.currentPinLabel.Location = new System.Drawing.Point(12, 18);
+        this.currentPinLabel.Name = "currentPinLabel";
+        this.currentPinLabel.Size = new System.Drawing.Size(112, 17);
+        this.currentPinLabel.TabIndex = 0;
+        this.currentPinLabel.Text = "Current PIN:";
         // 
-        // secondaryTextBox
+        // currentPinTextBox
         // 
-        this.secondaryTextBox.Location = new System.Drawing.Point(130, 15);
-        this.secondaryTextBox.Name = "secondaryTextBox";
-        this.secondaryTextBox.Size = new System.Drawing.Size(232, 21);
-        this.secondaryTextBox.TabIndex = 1;
-        this.secondaryTextBox.UseSystemPasswordChar = true;
+        this.currentPinTextBox.Location = new System.Drawing.Point(130, 15);
+        this.currentPinTextBox.Name = "currentPinTextBox";
+        this.currentPinTextBox.Size = new System.Drawing.Size(232, 21);
+        this.currentPinTextBox.TabIndex = 1;
+        this.currentPinTextBox.UseSystemPasswordChar = true;
         // 
-        // primaryLabel
+        // newPinLabel
         // 
-        this.primaryLabel.Location = new System.Drawing.Point(12, 48);
-        this.primaryLabel.Name = "primaryLabel";
-        this.primaryLabel.Size = new System.Drawing.Size(112, 17);
-        this.primaryLabel.TabIndex = 2;
-        this.primaryLabel.Text = "New PIN:";
+        this.newPinLabel.Location = new System.Drawing.Point(12, 48);
+        this.newPinLabel.Name = "newPinLabel";
+        this.newPinLabel.Size = new System.Drawing.Size(112, 17);
+        this.newPinLabel.TabIndex = 2;
+        this.newPinLabel.Text = "New PIN:";
         // 
-        // primaryTextBox
+        // newPinTextBox
         // 
-        this.primaryTextBox.Location = new System.Drawing.Point(130, 45);
-        this.primaryTextBox.Name = "primaryTextBox";
-        this.primaryTextBox.Size = new System.Drawing.Size(232, 21);
-        this.primaryTextBox.TabIndex = 3;
-        this.primaryTextBox.UseSystemPasswordChar = true;
+        this.newPinTextBox.Location = new System.Drawing.Point(130, 45);
+        this.newPinTextBox.Name = "newPinTextBox";
+        this.newPinTextBox.Size = new System.Drawing.Size(232, 21);
+        this.newPinTextBox.TabIndex = 3;
+        this.newPinTextBox.UseSystemPasswordChar = true;
         // 
         // okButton
         // 
@@ -86,10 +86,10 @@ public sealed class EntryForm : System.Windows.Forms.Form
         this.ClientSize = new System.Drawing.Size(374, 122);
         this.Controls.Add(this.cancelButton);
         this.Controls.Add(this.okButton);
-        this.Controls.Add(this.primaryTextBox);
-        this.Controls.Add(this.primaryLabel);
-        this.Controls.Add(this.secondaryTextBox);
-        this.Controls.Add(this.secondaryLabel);
+        this.Controls.Add(this.newPinTextBox);
+        this.Controls.Add(this.newPinLabel);
+        this.Controls.Add(this.currentPinTextBox);
+        this.Controls.Add(this.currentPinLabel);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
@@ -103,10 +103,10 @@ public sealed class EntryForm : System.Windows.Forms.Form
 
     #endregion
 
-    private System.Windows.Forms.Label secondaryLabel;
-    internal System.Windows.Forms.TextBox secondaryTextBox;
-    private System.Windows.Forms.Label primaryLabel;
-    internal System.Windows.Forms.TextBox primaryTextBox;
+    private System.Windows.Forms.Label currentPinLabel;
+    internal System.Windows.Forms.TextBox currentPinTextBox;
+    private System.Windows.Forms.Label newPinLabel;
+    internal System.Windows.Forms.TextBox newPinTextBox;
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
 }

@@ -50,11 +50,11 @@ partial class MainForm
         this.infoToolStripMenu = new System.Windows.Forms.ToolStripMenuItem();
         this.saveToolStripMenu = new System.Windows.Forms.ToolStripMenuItem();
         this.viewToolStripMenu = new System.Windows.Forms.ToolStripMenuItem();
-        this.label1 = new System.Windows.Forms.Label();
+        this.pinLabel = new System.Windows.Forms.Label();
         this.pinText = new System.Windows.Forms.TextBox();
         this.loginButton = new System.Windows.Forms.Button();
         this.slotComboBox = new System.Windows.Forms.ComboBox();
-        this.label2 = new System.Windows.Forms.Label();
+        this.slotLabel = new System.Windows.Forms.Label();
         this.deleteObjectButton = new System.Windows.Forms.Button();
         this.saveObjectButton = new System.Windows.Forms.Button();
         this.statusBar = new System.Windows.Forms.StatusStrip();
@@ -223,10 +223,10 @@ partial class MainForm
         resources.ApplyResources(this.viewToolStripMenu, StringTable.Get(2070873178));
         this.viewToolStripMenu.Click += new System.EventHandler(this.popupCertificateMenuItem_Click);
         // 
-        // label1
+        // pinLabel
         // 
-        resources.ApplyResources(this.label1, StringTable.Get(2070873270));
-        this.label1.Name = StringTable.Get(2070873270);
+        resources.ApplyResources(this.pinLabel, StringTable.Get(2070873270));
+        this.pinLabel.Name = StringTable.Get(2070873270);
         // 
         // pinText
         // 
@@ -248,10 +248,10 @@ partial class MainForm
         this.slotComboBox.Name = StringTable.Get(2070873318);
         this.slotComboBox.SelectedIndexChanged += new System.EventHandler(this.slotComboBox_Changed);
         // 
-        // label2
+        // slotLabel
         // 
-        resources.ApplyResources(this.label2, StringTable.Get(2070874645));
-        this.label2.Name = StringTable.Get(2070874645);
+        resources.ApplyResources(this.slotLabel, StringTable.Get(2070874645));
+        this.slotLabel.Name = StringTable.Get(2070874645);
         // 
         // deleteObjectButton
         // 
@@ -448,9 +448,9 @@ partial class MainForm
         this.Controls.Add(this.slotInfoButton);
         this.Controls.Add(this.listCertificatesButton);
         this.Controls.Add(this.listKeysButton);
-        this.Controls.Add(this.label2);
+        this.Controls.Add(this.slotLabel);
         this.Controls.Add(this.slotComboBox);
-        this.Controls.Add(this.label1);
+        this.Controls.Add(this.pinLabel);
         this.Controls.Add(this.pinText);
         this.Controls.Add(this.logoPicture);
         this.Controls.Add(this.loginButton);
@@ -486,12 +486,12 @@ partial class MainForm
     private System.Windows.Forms.ToolStripMenuItem helpToolStripMenu;
     private System.Windows.Forms.ListView viewTable;
     private System.Windows.Forms.ImageList mainIcons;
-    private System.Windows.Forms.Label label1;
+    private System.Windows.Forms.Label pinLabel;
     private System.Windows.Forms.TextBox pinText;
     private System.Windows.Forms.Button loginButton;
     private System.Windows.Forms.PictureBox logoPicture;
     private System.Windows.Forms.ComboBox slotComboBox;
-    private System.Windows.Forms.Label label2;
+    private System.Windows.Forms.Label slotLabel;
     private System.Windows.Forms.Button listKeysButton;
     private System.Windows.Forms.Button listCertificatesButton;
     private System.Windows.Forms.Button slotInfoButton;
@@ -533,19 +533,19 @@ partial class MainForm
         [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPWStr)]
         public string Title;
         public System.IntPtr CertificateContext;
-        public System.IntPtr ReservedPointer1;
-        public int ReservedInt1;
-        public System.IntPtr ReservedPointer2;
-        public bool ReservedFlag1;
-        public int ReservedInt2;
-        public int ReservedInt3;
-        public bool ReservedFlag2;
-        public int ReservedInt4;
-        public int ReservedInt5;
-        public System.IntPtr ReservedPointer3;
-        public int ReservedInt6;
-        public System.IntPtr ReservedPointer4;
-        public int ReservedInt7;
+        public System.IntPtr Purposes;
+        public int PurposeCount;
+        public System.IntPtr ProviderData;
+        public bool ProviderDataTrustedUsage;
+        public int SignerIndex;
+        public int CertificateIndex;
+        public bool CounterSigner;
+        public int CounterSignerIndex;
+        public int StoreCount;
+        public System.IntPtr Stores;
+        public int PropertyPageCount;
+        public System.IntPtr PropertyPages;
+        public int StartPage;
     }
     #endregion
 }

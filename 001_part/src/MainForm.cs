@@ -84,7 +84,7 @@ public sealed partial class MainForm : Form
     /// to stop once its blocking wait returns.
     /// </summary>
     private bool slotWaiting = false;
-    private Thread testThread = null;
+    private Thread monitorThread = null;
 
     /// <summary>
     /// Cryptoki Explorer class constructor.
@@ -254,9 +254,9 @@ public sealed partial class MainForm : Form
         // The two-second wait gives the monitoring thread time to leave WaitForSlotEvent after
         // Finalize, before it is aborted.
         Thread.Sleep(2000);
-        if (testThread != null)
+        if (monitorThread != null)
         {
-            testThread.Abort();
+            monitorThread.Abort();
         }
 
         // Close form and application.
@@ -320,9 +320,9 @@ public sealed partial class MainForm : Form
 
             // A new monitoring thread is started on every successful initialisation. The old one
             // has either returned or has been told to stop through slotWaiting and Finalize.
-            testThread = new Thread(TestThread);
-            testThread.Name = StringTable.Get(2070875150);
-            testThread.Start();
+            monitorThread = new Thread(MonitorSlots);
+            monitorThread.Name = StringTable.Get(2070875150);
+            monitorThread.Start();
         }
         else
         {
@@ -344,7 +344,7 @@ public sealed partial class MainForm : Form
     /// <summary>
     /// Async task for monitoring the slot list and processing changes.
     /// </summary>
-    private void TestThread()
+    private void MonitorSlots()
     {
         // The flag is set by the thread itself, so a refresh that clears it before this line runs
         // does not stop the new loop.
@@ -368,13 +368,11 @@ public sealed partial class MainForm : Form
                     viewMode = ViewMode.None;
                     if (slot.IsTokenPresent)
                     {
-                        ControlsEnabledSetter m3 = new ControlsEnabledSetter(SetTokenSelectStatus);
-                        this.Invoke(m3, new object[] { true });
+                        this.Invoke(new ControlsEnabledSetter(SetTokenSelectStatus), new object[] { true });
                     }
                     else
                     {
-                        ControlsEnabledSetter m4 = new ControlsEnabledSetter(SetTokenSelectStatus);
-                        this.Invoke(m4, new object[] { false });
+                        this.Invoke(new ControlsEnabledSetter(SetTokenSelectStatus), new object[] { false });
 
                         // Close the session
                         Session session = sessionList[index];
@@ -408,10 +406,9 @@ public sealed partial class MainForm : Form
                 // (refresh, close or exit finalised the library). In that case no
                 // re-initialisation is done. Nor is it when a refresh has already started a new
                 // monitoring thread, which then owns slotWaiting.
-                if (slotWaiting && testThread == Thread.CurrentThread)
+                if (slotWaiting && monitorThread == Thread.CurrentThread)
                 {
-                    ControlsEnabledSetter m4 = new ControlsEnabledSetter(SetTokenSelectStatus);
-                    this.Invoke(m4, new object[] { false });
+                    this.Invoke(new ControlsEnabledSetter(SetTokenSelectStatus), new object[] { false });
 
                     cryptoki.Finalize(IntPtr.Zero);
                     this.Invoke(new SlotRefresher(InitializeCryptoki));
@@ -420,23 +417,22 @@ public sealed partial class MainForm : Form
             catch (Exception) { }
             // This is cleared so that nothing treats this thread as still monitoring after it ends,
             // unless a newer monitoring thread has taken the flag over.
-            if (testThread == Thread.CurrentThread) slotWaiting = false;
+            if (monitorThread == Thread.CurrentThread) slotWaiting = false;
         }
         catch (Exception)
         {
             try
             {
-                if (slotWaiting && testThread == Thread.CurrentThread)
+                if (slotWaiting && monitorThread == Thread.CurrentThread)
                 {
-                    ControlsEnabledSetter m4 = new ControlsEnabledSetter(SetTokenSelectStatus);
-                    this.Invoke(m4, new object[] { false });
+                    this.Invoke(new ControlsEnabledSetter(SetTokenSelectStatus), new object[] { false });
 
                     cryptoki.Finalize(IntPtr.Zero);
                     this.Invoke(new SlotRefresher(InitializeCryptoki));
                 }
             }
             catch (Exception) { }
-            if (testThread == Thread.CurrentThread) slotWaiting = false;
+            if (monitorThread == Thread.CurrentThread) slotWaiting = false;
         }
     }
 
@@ -534,8 +530,8 @@ public sealed partial class MainForm : Form
                 // exist, and the list has one combo entry per slot in the same order.
                 Slot s = slotList[slotComboBox.SelectedIndex];
                 // Add the slot info.
-                ListViewItem slotu = viewTable.Items.Add(new ListViewItem(new string[] { StringTable.Get(2070875426), s.Info.Description }, 0));
-                slotu.Tag = s;
+                ListViewItem slotItem = viewTable.Items.Add(new ListViewItem(new string[] { StringTable.Get(2070875426), s.Info.Description }, 0));
+                slotItem.Tag = s;
 
                 if (s.IsTokenPresent)
                 {
@@ -1094,7 +1090,7 @@ public sealed partial class MainForm : Form
     {
         try
         {
-            ObjectPropertiesDialog ev;
+            ObjectPropertiesDialog dialog;
             switch (viewMode)
             {
                 case ViewMode.Keys:
@@ -1102,18 +1098,18 @@ public sealed partial class MainForm : Form
                 case ViewMode.Data:
                     // This assumes a row is selected. With no selection, indexing throws, and the
                     // catch below reports it in the status bar.
-                    ev = new ObjectPropertiesDialog(viewTable.SelectedItems[0].Tag);
-                    ev.ShowDialog();
-                    ev.Dispose();
+                    dialog = new ObjectPropertiesDialog(viewTable.SelectedItems[0].Tag);
+                    dialog.ShowDialog();
+                    dialog.Dispose();
                     break;
                 case ViewMode.Slots:
                     // In slot view only the slot row carries a Tag. The library and token rows
                     // have no Tag, so they open no dialog.
                     if (viewTable.SelectedItems[0].Tag is Slot)
                     {
-                        ev = new ObjectPropertiesDialog(viewTable.SelectedItems[0].Tag);
-                        ev.ShowDialog();
-                        ev.Dispose();
+                        dialog = new ObjectPropertiesDialog(viewTable.SelectedItems[0].Tag);
+                        dialog.ShowDialog();
+                        dialog.Dispose();
                     }
                     break;
             }
@@ -1156,13 +1152,13 @@ public sealed partial class MainForm : Form
             structCertView.Title = StringTable.Get(2070872782);
             // With this flag, the dialog cannot offer to add the certificate to a system store.
             structCertView.Flags = CRYPTUI_DISABLE_ADDTOSTORE;
-            structCertView.ReservedInt7 = 0;
+            structCertView.StartPage = 0;
             structCertView.ParentWindow = this.Handle;
         }
 
         // Display the certificate dialog
-        bool proppertiesChanged = false;
-        CryptUIDlgViewCertificate(ref structCertView, ref proppertiesChanged);
+        bool propertiesChanged = false;
+        CryptUIDlgViewCertificate(ref structCertView, ref propertiesChanged);
     }
 
     private void aboutItem_Click(object sender, EventArgs e)
@@ -1191,7 +1187,7 @@ public sealed partial class MainForm : Form
 
                 // SetPIN takes the old PIN first and the new PIN second, so the secondary box
                 // supplies the current PIN.
-                int retError = session.SetPIN(dialog.secondaryTextBox.Text, dialog.primaryTextBox.Text);
+                int retError = session.SetPIN(dialog.currentPinTextBox.Text, dialog.newPinTextBox.Text);
                 if (retError != CKR_OK)
                 {
                     DisplayError(CryptokiException.GetErrorString(retError));
@@ -1342,7 +1338,7 @@ public sealed partial class MainForm : Form
                         {
                             // PFX-type files carry a password-protected private key. It is loaded
                             // exportable so that SaveCertificate can read the RSA parameters.
-                            cert = new X509Certificate2(lines.ToArray(), pwDialog.noteTextBox.Text, X509KeyStorageFlags.Exportable);
+                            cert = new X509Certificate2(lines.ToArray(), pwDialog.passwordTextBox.Text, X509KeyStorageFlags.Exportable);
                             pwDialog.Dispose();
                         }
                         else
@@ -1367,13 +1363,13 @@ public sealed partial class MainForm : Form
                     // Storing a key as private requires a logged-in user. If the user accepts the
                     // prompt, the flag is dropped and the import goes on as a public object; if
                     // not, the import is abandoned.
-                    if (!GetCurrentSession().IsLoggedIn && aiDialog.enableCheckBox.Checked)
+                    if (!GetCurrentSession().IsLoggedIn && aiDialog.privateCheckBox.Checked)
                     {
                         if (MessageBox.Show(StringTable.Get(2070872172),
                             StringTable.Get(2070872216), MessageBoxButtons.YesNo,
                             MessageBoxIcon.Question) == DialogResult.Yes)
                         {
-                            aiDialog.enableCheckBox.Checked = false;
+                            aiDialog.privateCheckBox.Checked = false;
                         }
                         else
                         {
@@ -1383,13 +1379,13 @@ public sealed partial class MainForm : Form
                     }
 
                     // Write out the certificate to the session chosen
-                    if (encrypted && !SaveCertificate(cert, aiDialog.valueTextBox.Text,
-                        aiDialog.nameTextBox.Text, aiDialog.enableCheckBox.Checked, aiDialog.verboseCheckBox.Checked))
+                    if (encrypted && !SaveCertificate(cert, aiDialog.idTextBox.Text,
+                        aiDialog.nameTextBox.Text, aiDialog.privateCheckBox.Checked, aiDialog.modifiableCheckBox.Checked))
                     {
                         aiDialog.Dispose();
                         return;
                     }
-                    else if (!SaveCertificate(cert, aiDialog.valueTextBox.Text, aiDialog.nameTextBox.Text, aiDialog.verboseCheckBox.Checked))
+                    else if (!SaveCertificate(cert, aiDialog.idTextBox.Text, aiDialog.nameTextBox.Text, aiDialog.modifiableCheckBox.Checked))
                     {
                         aiDialog.Dispose();
                         return;
@@ -1415,13 +1411,13 @@ public sealed partial class MainForm : Form
                         return;
                     }
 
-                    if (!GetCurrentSession().IsLoggedIn && aiDialog.secureCheckBox.Checked)
+                    if (!GetCurrentSession().IsLoggedIn && aiDialog.privateCheckBox.Checked)
                     {
                         if (MessageBox.Show(StringTable.Get(2070872172),
                             StringTable.Get(2070872216), MessageBoxButtons.YesNo,
                             MessageBoxIcon.Question) == DialogResult.Yes)
                         {
-                            aiDialog.secureCheckBox.Checked = false;
+                            aiDialog.privateCheckBox.Checked = false;
                         }
                         else
                         {
@@ -1451,19 +1447,19 @@ public sealed partial class MainForm : Form
                     // Write out the data to the session chosen
                     CryptokiCollection template = new CryptokiCollection();
                     template.Add(new ObjectAttribute(CKA_CLASS, CKO_DATA));
-                    template.Add(new ObjectAttribute(CKA_LABEL, aiDialog.hostTextBox.Text));
-                    template.Add(new ObjectAttribute(CKA_APPLICATION, aiDialog.portTextBox.Text));
+                    template.Add(new ObjectAttribute(CKA_LABEL, aiDialog.nameTextBox.Text));
+                    template.Add(new ObjectAttribute(CKA_APPLICATION, aiDialog.applicationTextBox.Text));
                     template.Add(new ObjectAttribute(CKA_TOKEN, true));
                     // CKA_PRIVATE true means the token hides the object until the user logs in.
                     // That is why the login prompt above can turn this flag off.
-                    template.Add(new ObjectAttribute(CKA_PRIVATE, aiDialog.secureCheckBox.Checked));
+                    template.Add(new ObjectAttribute(CKA_PRIVATE, aiDialog.privateCheckBox.Checked));
                     // The modifiable flag comes from the dialog's check box, so an object created
                     // with it off cannot be changed later on the token.
-                    template.Add(new ObjectAttribute(CKA_MODIFIABLE, aiDialog.autoStartCheckBox.Checked));
+                    template.Add(new ObjectAttribute(CKA_MODIFIABLE, aiDialog.modifiableCheckBox.Checked));
                     template.Add(new ObjectAttribute(CKA_VALUE, lines.ToArray()));
                     // The object is created with CKA_TOKEN set, so it persists on the token beyond
                     // this session.
-                    Data crypKey = (Data)session.Objects.Create(template);
+                    session.Objects.Create(template);
                     DisplayInfo(StringTable.Get(2070872417));
                     listDataItem_Click(null, null);
                 }
@@ -1495,7 +1491,7 @@ public sealed partial class MainForm : Form
                     NoteForm pwDialog = new NoteForm();
                     if (pwDialog.ShowDialog() == DialogResult.OK)
                     {
-                        cert = new X509Certificate2(lines.ToArray(), pwDialog.noteTextBox.Text, X509KeyStorageFlags.Exportable);
+                        cert = new X509Certificate2(lines.ToArray(), pwDialog.passwordTextBox.Text, X509KeyStorageFlags.Exportable);
                     }
                     else
                     {
@@ -1512,13 +1508,13 @@ public sealed partial class MainForm : Form
                         return;
                     }
 
-                    if (!GetCurrentSession().IsLoggedIn && aiDialog.enableCheckBox.Checked)
+                    if (!GetCurrentSession().IsLoggedIn && aiDialog.privateCheckBox.Checked)
                     {
                         if (MessageBox.Show(StringTable.Get(2070872172),
                             StringTable.Get(2070872216), MessageBoxButtons.YesNo,
                             MessageBoxIcon.Question) == DialogResult.Yes)
                         {
-                            aiDialog.enableCheckBox.Checked = false;
+                            aiDialog.privateCheckBox.Checked = false;
                         }
                         else
                         {
@@ -1528,13 +1524,13 @@ public sealed partial class MainForm : Form
                     }
 
                     // Write out the key and the certificate to the session chosen
-                    if (!SaveCertificate(cert, aiDialog.valueTextBox.Text,
-                        aiDialog.nameTextBox.Text, aiDialog.enableCheckBox.Checked, aiDialog.verboseCheckBox.Checked))
+                    if (!SaveCertificate(cert, aiDialog.idTextBox.Text,
+                        aiDialog.nameTextBox.Text, aiDialog.privateCheckBox.Checked, aiDialog.modifiableCheckBox.Checked))
                     {
                         aiDialog.Dispose();
                         return;
                     }
-                    else if (!SaveCertificate(cert, aiDialog.valueTextBox.Text, aiDialog.nameTextBox.Text, aiDialog.verboseCheckBox.Checked))
+                    else if (!SaveCertificate(cert, aiDialog.idTextBox.Text, aiDialog.nameTextBox.Text, aiDialog.modifiableCheckBox.Checked))
                     {
                         aiDialog.Dispose();
                         return;
@@ -1566,7 +1562,7 @@ public sealed partial class MainForm : Form
     /// <summary>
     /// This overload writes the X.509 certificate object. isModifiable becomes CKA_MODIFIABLE.
     /// </summary>
-    private bool SaveCertificate(X509Certificate2 cert, string label, string id, bool isModifiable)
+    private bool SaveCertificate(X509Certificate2 cert, string id, string label, bool isModifiable)
     {
         CryptokiCollection template = new CryptokiCollection();
         template.Add(new ObjectAttribute(CKA_CLASS, CKO_CERTIFICATE));
@@ -1578,10 +1574,8 @@ public sealed partial class MainForm : Form
         byte[] serial = cert.GetSerialNumber();
         Array.Reverse(serial);
         template.Add(new ObjectAttribute(CKA_SERIAL_NUMBER, new byte[] { 0x02, (byte)serial.Length }.Concat(serial).ToArray()));
-        template.Add(new ObjectAttribute(CKA_ID, label));
-        // The parameter named label fills CKA_ID and the one named id fills CKA_LABEL. Callers
-        // pass the value box text first and the name box text second to match this.
-        template.Add(new ObjectAttribute(CKA_LABEL, id)); // Argument order switched but is correct.
+        template.Add(new ObjectAttribute(CKA_ID, id));
+        template.Add(new ObjectAttribute(CKA_LABEL, label));
         template.Add(new ObjectAttribute(CKA_TOKEN, true));
         template.Add(new ObjectAttribute(CKA_VALUE, cert.RawData));
         template.Add(new ObjectAttribute(CKA_MODIFIABLE, isModifiable));
@@ -1593,7 +1587,7 @@ public sealed partial class MainForm : Form
     /// This overload writes an RSA private key taken from the certificate. isPrivate controls
     /// CKA_PRIVATE and isModifiable controls CKA_MODIFIABLE.
     /// </summary>
-    private bool SaveCertificate(X509Certificate2 cert, string label, string id, bool isPrivate, bool isModifiable)
+    private bool SaveCertificate(X509Certificate2 cert, string id, string label, bool isPrivate, bool isModifiable)
     {
         // A certificate without a private key cannot supply the key object, so the import stops
         // with an error before anything is written to the token.
@@ -1614,11 +1608,9 @@ public sealed partial class MainForm : Form
             template.Add(new ObjectAttribute(CKA_CLASS, CKO_PRIVATE_KEY));
             template.Add(new ObjectAttribute(CKA_KEY_TYPE, CKK_RSA));
             template.Add(new ObjectAttribute(CKA_SUBJECT, cert.SubjectName.RawData));
-            template.Add(new ObjectAttribute(CKA_ID, label));
-            // The same swap as in the certificate overload applies here: label goes to CKA_ID and
-            // id goes to CKA_LABEL. This keeps the key's ID equal to the certificate's ID, so the
-            // two objects pair up.
-            template.Add(new ObjectAttribute(CKA_LABEL, id)); // Argument order switched but is still correct.
+            // The key takes the same ID as the certificate, so the two objects pair up.
+            template.Add(new ObjectAttribute(CKA_ID, id));
+            template.Add(new ObjectAttribute(CKA_LABEL, label));
             template.Add(new ObjectAttribute(CKA_TOKEN, true));
             template.Add(new ObjectAttribute(CKA_MODULUS, rsaParams.Modulus));
             template.Add(new ObjectAttribute(CKA_PUBLIC_EXPONENT, rsaParams.Exponent));
@@ -1663,7 +1655,7 @@ public sealed partial class MainForm : Form
 
                 // InitPIN sets the user PIN and is only allowed for the security officer. The SO
                 // PIN therefore comes from one field and the new user PIN from the other.
-                int retError = session.Login(CKU_SO, dialog.rightTextBox.Text);
+                int retError = session.Login(CKU_SO, dialog.soPinTextBox.Text);
                 if (retError != CKR_OK)
                 {
                     dialog.Dispose();
@@ -1671,7 +1663,7 @@ public sealed partial class MainForm : Form
                     return;
                 }
 
-                retError = session.InitPIN(dialog.leftTextBox.Text);
+                retError = session.InitPIN(dialog.newPinTextBox.Text);
                 if (retError != CKR_OK)
                 {
                     DisplayError(CryptokiException.GetErrorString(retError));
@@ -1775,7 +1767,7 @@ public sealed partial class MainForm : Form
 
     private void refresh_Click(object sender, EventArgs e)
     {
-        // Breaks the test slot changed thread.
+        // Stops the slot monitoring thread.
         this.Cursor = Cursors.WaitCursor;
         // The flag is cleared before Finalize so that the monitoring thread, woken by the failure,
         // exits without calling InitializeCryptoki itself. InitializeCryptoki is called here

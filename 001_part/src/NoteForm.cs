@@ -18,27 +18,27 @@ public sealed class NoteForm : System.Windows.Forms.Form
     /// </summary>
     private void InitializeComponent()
     {
-        this.noteLabel = new System.Windows.Forms.Label();
-        this.noteTextBox = new System.Windows.Forms.TextBox();
+        this.passwordLabel = new System.Windows.Forms.Label();
+        this.passwordTextBox = new System.Windows.Forms.TextBox();
         this.okButton = new System.Windows.Forms.Button();
         this.cancelButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
         // 
-        // noteLabel
+        // passwordLabel
         // 
-        this.noteLabel.Location = new System.Drawing.Point(12, 18);
-        this.noteLabel.Name = "noteLabel";
-        this.noteLabel.Size = new System.Drawing.Size(112, 17);
-        this.noteLabel.TabIndex = 0;
-        this.noteLabel.Text = "Password:";
+        this.passwordLabel.Location = new System.Drawing.Point(12, 18);
+        this.passwordLabel.Name = "passwordLabel";
+        this.passwordLabel.Size = new System.Drawing.Size(112, 17);
+        this.passwordLabel.TabIndex = 0;
+        this.passwordLabel.Text = "Password:";
         // 
-        // noteTextBox
+        // passwordTextBox
         // 
-        this.noteTextBox.Location = new System.Drawing.Point(130, 15);
-        this.noteTextBox.Name = "noteTextBox";
-        this.noteTextBox.Size = new System.Drawing.Size(232, 21);
-        this.noteTextBox.TabIndex = 1;
-        this.noteTextBox.UseSystemPasswordChar = true;
+        this.passwordTextBox.Location = new System.Drawing.Point(130, 15);
+        this.passwordTextBox.Name = "passwordTextBox";
+        this.passwordTextBox.Size = new System.Drawing.Size(232, 21);
+        this.passwordTextBox.TabIndex = 1;
+        this.passwordTextBox.UseSystemPasswordChar = true;
         // 
         // okButton
         // 
@@ -67,8 +67,8 @@ public sealed class NoteForm : System.Windows.Forms.Form
         this.ClientSize = new System.Drawing.Size(374, 92);
         this.Controls.Add(this.cancelButton);
         this.Controls.Add(this.okButton);
-        this.Controls.Add(this.noteTextBox);
-        this.Controls.Add(this.noteLabel);
+        this.Controls.Add(this.passwordTextBox);
+        this.Controls.Add(this.passwordLabel);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
@@ -82,8 +82,8 @@ public sealed class NoteForm : System.Windows.Forms.Form
 
     #endregion
 
-    private System.Windows.Forms.Label noteLabel;
-    internal System.Windows.Forms.TextBox noteTextBox;
+    private System.Windows.Forms.Label passwordLabel;
+    internal System.Windows.Forms.TextBox passwordTextBox;
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
 }

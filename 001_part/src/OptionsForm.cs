@@ -1,6 +1,6 @@
 /// <summary>
-/// Dialog giving the attributes of an imported certificate or key. MainForm writes valueTextBox
-/// to CKA_ID, nameTextBox to CKA_LABEL, enableCheckBox to CKA_PRIVATE and verboseCheckBox to
+/// Dialog giving the attributes of an imported certificate or key. MainForm writes idTextBox
+/// to CKA_ID, nameTextBox to CKA_LABEL, privateCheckBox to CKA_PRIVATE and modifiableCheckBox to
 /// CKA_MODIFIABLE.
 /// </summary>
 public sealed class OptionsForm : System.Windows.Forms.Form
@@ -20,30 +20,30 @@ public sealed class OptionsForm : System.Windows.Forms.Form
     /// </summary>
     private void InitializeComponent()
     {
-        this.valueLabel = new System.Windows.Forms.Label();
-        this.valueTextBox = new System.Windows.Forms.TextBox();
+        this.idLabel = new System.Windows.Forms.Label();
+        this.idTextBox = new System.Windows.Forms.TextBox();
         this.nameLabel = new System.Windows.Forms.Label();
         this.nameTextBox = new System.Windows.Forms.TextBox();
-        this.enableCheckBox = new System.Windows.Forms.CheckBox();
-        this.verboseCheckBox = new System.Windows.Forms.CheckBox();
+        this.privateCheckBox = new System.Windows.Forms.CheckBox();
+        this.modifiableCheckBox = new System.Windows.Forms.CheckBox();
         this.okButton = new System.Windows.Forms.Button();
         this.cancelButton = new System.Windows.Forms.Button();
         this.SuspendLayout();
         // 
-        // valueLabel
+        // idLabel
         // 
-        this.valueLabel.Location = new System.Drawing.Point(12, 18);
-        this.valueLabel.Name = "valueLabel";
-        this.valueLabel.Size = new System.Drawing.Size(112, 17);
-        this.valueLabel.TabIndex = 0;
-        this.valueLabel.Text = "Object ID:";
+        this.idLabel.Location = new System.Drawing.Point(12, 18);
+        this.idLabel.Name = "idLabel";
+        this.idLabel.Size = new System.Drawing.Size(112, 17);
+        this.idLabel.TabIndex = 0;
+        this.idLabel.Text = "Object ID:";
         // 
-        // valueTextBox
+        // idTextBox
         // 
-        this.valueTextBox.Location = new System.Drawing.Point(130, 15);
-        this.valueTextBox.Name = "valueTextBox";
-        this.valueTextBox.Size = new System.Drawing.Size(232, 21);
-        this.valueTextBox.TabIndex = 1;
+        this.idTextBox.Location = new System.Drawing.Point(130, 15);
+        this.idTextBox.Name = "idTextBox";
+        this.idTextBox.Size = new System.Drawing.Size(232, 21);
+        this.idTextBox.TabIndex = 1;
         // 
         // nameLabel
         // 
@@ -60,23 +60,23 @@ public sealed class OptionsForm : System.Windows.Forms.Form
         this.nameTextBox.Size = new System.Drawing.Size(232, 21);
         this.nameTextBox.TabIndex = 3;
         // 
-        // enableCheckBox
+        // privateCheckBox
         // 
-        this.enableCheckBox.Location = new System.Drawing.Point(130, 75);
-        this.enableCheckBox.Name = "enableCheckBox";
-        this.enableCheckBox.Size = new System.Drawing.Size(232, 20);
-        this.enableCheckBox.TabIndex = 4;
-        this.enableCheckBox.Text = "Private";
-        this.enableCheckBox.UseVisualStyleBackColor = true;
+        this.privateCheckBox.Location = new System.Drawing.Point(130, 75);
+        this.privateCheckBox.Name = "privateCheckBox";
+        this.privateCheckBox.Size = new System.Drawing.Size(232, 20);
+        this.privateCheckBox.TabIndex = 4;
+        this.privateCheckBox.Text = "Private";
+        this.privateCheckBox.UseVisualStyleBackColor = true;
         // 
-        // verboseCheckBox
+        // modifiableCheckBox
         // 
-        this.verboseCheckBox.Location = new System.Drawing.Point(130, 101);
-        this.verboseCheckBox.Name = "verboseCheckBox";
-        this.verboseCheckBox.Size = new System.Drawing.Size(232, 20);
-        this.verboseCheckBox.TabIndex = 5;
-        this.verboseCheckBox.Text = "Modifiable";
-        this.verboseCheckBox.UseVisualStyleBackColor = true;
+        this.modifiableCheckBox.Location = new System.Drawing.Point(130, 101);
+        this.modifiableCheckBox.Name = "modifiableCheckBox";
+        this.modifiableCheckBox.Size = new System.Drawing.Size(232, 20);
+        this.modifiableCheckBox.TabIndex = 5;
+        this.modifiableCheckBox.Text = "Modifiable";
+        this.modifiableCheckBox.UseVisualStyleBackColor = true;
         // 
         // okButton
         // 
@@ -105,12 +105,12 @@ public sealed class OptionsForm : System.Windows.Forms.Form
         this.ClientSize = new System.Drawing.Size(374, 174);
         this.Controls.Add(this.cancelButton);
         this.Controls.Add(this.okButton);
-        this.Controls.Add(this.verboseCheckBox);
-        this.Controls.Add(this.enableCheckBox);
+        this.Controls.Add(this.modifiableCheckBox);
+        this.Controls.Add(this.privateCheckBox);
         this.Controls.Add(this.nameTextBox);
         this.Controls.Add(this.nameLabel);
-        this.Controls.Add(this.valueTextBox);
-        this.Controls.Add(this.valueLabel);
+        this.Controls.Add(this.idTextBox);
+        this.Controls.Add(this.idLabel);
         this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;
@@ -124,12 +124,12 @@ public sealed class OptionsForm : System.Windows.Forms.Form
 
     #endregion
 
-    private System.Windows.Forms.Label valueLabel;
-    internal System.Windows.Forms.TextBox valueTextBox;
+    private System.Windows.Forms.Label idLabel;
+    internal System.Windows.Forms.TextBox idTextBox;
     private System.Windows.Forms.Label nameLabel;
     internal System.Windows.Forms.TextBox nameTextBox;
-    internal System.Windows.Forms.CheckBox enableCheckBox;
-    internal System.Windows.Forms.CheckBox verboseCheckBox;
+    internal System.Windows.Forms.CheckBox privateCheckBox;
+    internal System.Windows.Forms.CheckBox modifiableCheckBox;
     private System.Windows.Forms.Button okButton;
     private System.Windows.Forms.Button cancelButton;
 }
