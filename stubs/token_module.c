@@ -5,7 +5,7 @@
  * and reads a function table (natural alignment) whose CK_ULONG is 32 bits
  * wide.  Each entry the program reaches hands on to SoftHSM
  * (/usr/lib/softhsm/libsofthsm2.so, configured by SOFTHSM2_CONF), converting
- * widths both ways.  Entries no job reaches stay NULL.
+ * widths both ways.  The other entries stay NULL.
  *
  * Token removal: while the file named by TOKEN_REMOVED_FILE exists, the token's
  * slot reports no token and C_WaitForSlotEvent reports the change; the other

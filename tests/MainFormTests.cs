@@ -11,7 +11,7 @@ using NUnit.Framework;
 namespace Tests
 {
     /// <summary>
-    /// One test per job of the main window, driven through its own controls and handlers against
+    /// One test per action of the main window, driven through its own controls and handlers against
     /// the stand-in token.
     /// </summary>
     [TestFixture]

@@ -822,14 +822,14 @@ internal sealed class Pkcs11Library : IDisposable
  /// Public and Private receive the two new key handles. They are only meaningful when the return
  /// code is 0.
  /// </summary>
- internal int C_GenerateKeyPair(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] PublicTemplate, int PubTempletCount, AttributeStruct[] PrivateTemplate, int PrivTempletCount, ref int Public, ref int Private)
+ internal int C_GenerateKeyPair(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] PublicTemplate, int PubTemplateCount, AttributeStruct[] PrivateTemplate, int PrivTemplateCount, ref int Public, ref int Private)
  {
  if (this.disposed)
  {
  throw new ObjectDisposedException(base.GetType().FullName);
  }
  Pkcs11Library.FuncC_GenerateKeyPair function = (Pkcs11Library.FuncC_GenerateKeyPair)Marshal.GetDelegateForFunctionPointer(this.funcs.C_GenerateKeyPair, typeof(Pkcs11Library.FuncC_GenerateKeyPair));
- return function(SessionHandle, ref Mechanism, PublicTemplate, PubTempletCount, PrivateTemplate, PrivTempletCount, ref Public, ref Private);
+ return function(SessionHandle, ref Mechanism, PublicTemplate, PubTemplateCount, PrivateTemplate, PrivTemplateCount, ref Public, ref Private);
  }
  /// <summary>
  /// Same sizing rule. A null WrappedKey returns the wrapped length in WrappedKeyLen.
@@ -1010,7 +1010,7 @@ internal sealed class Pkcs11Library : IDisposable
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
  internal delegate int FuncC_GenerateKey(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] Template, int Count, ref int KeyHandle);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
- internal delegate int FuncC_GenerateKeyPair(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] PublicTemplate, int PubTempletCount, AttributeStruct[] PrivateTemplate, int PrivTempletCount, ref int Public, ref int Private);
+ internal delegate int FuncC_GenerateKeyPair(int SessionHandle, ref MechanismStruct Mechanism, AttributeStruct[] PublicTemplate, int PubTemplateCount, AttributeStruct[] PrivateTemplate, int PrivTemplateCount, ref int Public, ref int Private);
  [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
  internal delegate int FuncC_GenerateRandom(int SessionHandle, byte[] RandomNum, int Num);
  /// <summary>
