@@ -1185,8 +1185,6 @@ public sealed partial class MainForm : Form
                     return;
                 }
 
-                // SetPIN takes the old PIN first and the new PIN second, so the secondary box
-                // supplies the current PIN.
                 int retError = session.SetPIN(dialog.currentPinTextBox.Text, dialog.newPinTextBox.Text);
                 if (retError != CKR_OK)
                 {
